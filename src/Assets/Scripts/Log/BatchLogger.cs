@@ -9,6 +9,7 @@ using UnityEngine;
 
 namespace pt.Log
 {
+    using Enemy = pt.Actor.Enemy;
     public class BatchLogger
     {
         private enum ColNum

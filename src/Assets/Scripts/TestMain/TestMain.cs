@@ -9,12 +9,14 @@ using pt.Define;
 using pt.Event;
 using pt.Formula;
 using pt.Log;
-using pt.Utility;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 
 namespace pt.TestMain
 {
+    using Enemy = pt.Actor.Enemy;
+    using TreasureBox = pt.Actor.TreasureBox;
+    using Key = pt.Actor.Key;
     public class TestMain
     {
         /// <summary>
@@ -217,7 +219,7 @@ namespace pt.TestMain
                 }
                 else if (floorRndNum > enemyRoomPer && floorRndNum <= itemRoom)
                 {
-                    instanceEnemyNum += TDDefine.ADD_NUMBER;
+                    instanceItemsNum += TDDefine.ADD_NUMBER;
                 }
             }
 

@@ -59,7 +59,7 @@ namespace pt.ActorManager {
         /// 現在のインデックスより後のアクターの配列
         /// </summary>
         public List<pt.Actor.Actor> CurrentIndexAfterActors() {
-            return _parent.OnStageActors.Skip(_currentIndex - 1).ToList();
+            return _parent.OnStageActors.Skip(_currentIndex + 1).ToList();
         }
     }
 }

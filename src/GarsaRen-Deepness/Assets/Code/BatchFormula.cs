@@ -9,6 +9,8 @@ using pt.Actor;
 
 namespace pt.Formula
 {
+    using Enemy = pt.Actor.Enemy;
+    using Player = pt.Actor.Player;
     /// <summary>
     /// 数式の計算を行うクラス
     /// </summary>

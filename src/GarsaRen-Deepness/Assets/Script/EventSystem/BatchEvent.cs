@@ -4,8 +4,6 @@ using System.Collections;
 
 using pt.TestMain;
 
-using pt.Saving;
-
 using pt.Formula;
 
 using pt.Actor;
@@ -13,6 +11,8 @@ using pt.Actor;
 
 namespace pt.Event
 {
+    using Enemy = pt.Actor.Enemy;
+    using Player = pt.Actor.Player;
     /// <summary>
     /// イベント制御クラス
     /// </summary>
@@ -334,7 +334,7 @@ namespace pt.Event
             Recovery recovery = (Recovery)GetActorFromHashtable(datas, ActorCategory.RECOVERY);
 
             ActorStatus playerStatus = _testMain.PlayerCharacter.Status;
-            playerStatus.CurrentHp = Mathf.Max((int)(playerStatus.CurrentHp * recovery.RecoveryRate), (int)playerStatus.CalcedHp);
+            playerStatus.CurrentHp = Mathf.Min(playerStatus.CurrentHp + (int)(playerStatus.CalcedHp * recovery.RecoveryRate), (int)playerStatus.CalcedHp);
 
             _testMain.Logger.Log(EventCategory.GET_RECOVER_ITEM, null, 0f, recovery.ResourceName);
 

@@ -1,0 +1,157 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Tez;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// The typed commands: each drives the game as a player's touch or click would, runs frames, and reports.
+    /// </summary>
+    public static class Commands
+    {
+        public const string Help = "commands: up | down | left | right | center | burst | click NAME | type PATH TEXT | mouse down|up | wait SECONDS | batch | batch-timing | show | quit";
+
+        /// <summary>Game time after which a turn that never ends is given up.</summary>
+        const float TurnTimeout = 30f;
+
+        /// <summary>Game time after which a press that started nothing counts as ignored.</summary>
+        const float IgnoredPress = 0.5f;
+
+        /// <summary>Runs one command line; prints what happened and the screen. Returns false on quit.</summary>
+        public static bool Execute(string line, TextWriter output)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return true;
+            string arg = words.Length > 1 ? words[1] : null;
+            string message;
+            try
+            {
+                switch (words[0])
+                {
+                    case "quit": return false;
+                    case "up": message = Press(InputDirection.UP); break;
+                    case "down": message = Press(InputDirection.DOWN); break;
+                    case "left": message = Press(InputDirection.LEFT); break;
+                    case "right": message = Press(InputDirection.RIGHT); break;
+                    case "center": message = Press(InputDirection.CENTER); break;
+                    case "burst": message = Press(InputDirection.BURST_ATTACK); break;
+                    case "click" when arg != null: message = Click(arg); break;
+                    case "type" when arg != null: message = Type(arg, words.Length > 2 ? words[2] : string.Empty); break;
+                    case "mouse" when arg == "down" || arg == "up":
+                        Host.SetMouseButton(0, arg == "down");
+                        Host.Step(GameScenes.FrameTime);
+                        message = null;
+                        break;
+                    case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds) && seconds > 0f:
+                        Host.Run(seconds, GameScenes.FrameTime);
+                        message = null;
+                        break;
+                    case "batch": message = Batch(false); break;
+                    case "batch-timing": message = Batch(true); break;
+                    case "show": message = null; break;
+                    default:
+                        output.WriteLine(Help);
+                        return true;
+                }
+            }
+            catch (Exception e)
+            {
+                message = "error: " + e;
+            }
+            if (message != null) output.WriteLine("> " + message);
+            output.Write(TextScreen.Render());
+            return true;
+        }
+
+        /// <summary>Presses and releases the on-screen button of that direction, then runs until the turn is over.</summary>
+        public static string Press(InputDirection dir)
+        {
+            GameObject buttons = GameObject.FindWithTag("InputInterface");
+            if (buttons == null) return "no InputInterface (not in the dungeon)";
+            OnClickSendDirection button = buttons.GetComponentsInChildren<OnClickSendDirection>().FirstOrDefault(b => b.dir == dir);
+            if (button == null) return dir + " button is not active";
+            button.Push();
+            Host.Step(GameScenes.FrameTime);
+            if (button != null) button.Release();
+            return RunTurn();
+        }
+
+        /// <summary>
+        /// Steps frames until the dungeon FSM is back in DungeonInputWait with the event finished and no fade running,
+        /// a dialog waits for the player, the scene state changes, or the timeout passes.
+        /// </summary>
+        static string RunTurn()
+        {
+            TezFSM scene = TezFSM.FindFSM("GameManager");
+            StateBehaviour sceneState = scene != null ? scene.CurrentState : null;
+            TezFSM dungeon = TezFSM.FindFSM("DungeonManager");
+            bool started = false;
+            for (float time = 0f; time < TurnTimeout; time += GameScenes.FrameTime)
+            {
+                if (scene != null && scene.CurrentState != sceneState) return "scene state is now " + scene.CurrentState.GetType().Name;
+                if (DialogOpen()) return "a dialog waits: click its buttons";
+                if (dungeon == null) dungeon = TezFSM.FindFSM("DungeonManager"); // reloaded, or gone until the scene state changes
+                bool waiting = dungeon != null && dungeon.CurrentState is DungeonInputWait && DungeonEventManager.Instance.EventFinished && !FadeManager.Instance.IsFading;
+                if (!waiting) started = true;
+                else if (started) return "turn over";
+                else if (time >= IgnoredPress) return "nothing happened";
+                Host.Step(GameScenes.FrameTime);
+            }
+            return "timed out after " + TurnTimeout + " s";
+        }
+
+        static bool DialogOpen()
+        {
+            if (UnityEngine.Object.FindObjectOfType<EquipDialog>() != null || UnityEngine.Object.FindObjectOfType<StoryDialog>() != null) return true;
+            CostumeDialog costume = UnityEngine.Object.FindObjectOfType<CostumeDialog>();
+            return costume != null && costume.transform.Find("Panel").gameObject.activeSelf;
+        }
+
+        /// <summary>Invokes onClick of the active, interactable Button on the object of that name, then runs 1 s.</summary>
+        public static string Click(string name)
+        {
+            Button button = UnityEngine.Object.FindObjectsOfType(typeof(Button)).Cast<Button>().FirstOrDefault(b => b.name == name && b.enabled);
+            if (button == null) return "no active button named " + name;
+            bool interactable = button.interactable;
+            for (Transform t = button.transform; t != null && interactable; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                interactable = group == null || group.interactable;
+            }
+            if (!interactable) return name + " is not interactable";
+            button.onClick.Invoke();
+            Host.Run(1f, GameScenes.FrameTime);
+            return null;
+        }
+
+        /// <summary>Sets the text of the InputField, or else the Text, at GameObject.Find(path).</summary>
+        public static string Type(string path, string text)
+        {
+            GameObject go = GameObject.Find(path);
+            InputField field = go != null ? go.GetComponent<InputField>() : null;
+            Text label = go != null ? go.GetComponent<Text>() : null;
+            if (field != null) field.text = text;
+            else if (label != null) label.text = text;
+            else return "no InputField or Text at " + path;
+            return null;
+        }
+
+        /// <summary>Runs the batch simulator (or its timing test) and names the CSV log it wrote.</summary>
+        static string Batch(bool timing)
+        {
+            pt.TestMain.TestMain batch = new pt.TestMain.TestMain();
+            if (timing)
+            {
+                batch.DungeonProgressTest();
+                return "batch timing done";
+            }
+            batch.DungeonProgress();
+            FileInfo log = new DirectoryInfo(pt.Define.Define.LOG_TEXT_DIRECTRY).GetFiles("*.csv").OrderBy(f => f.LastWriteTimeUtc).LastOrDefault();
+            return log != null ? "batch log written to " + log.FullName : "batch done, no log in " + Path.GetFullPath(pt.Define.Define.LOG_TEXT_DIRECTRY);
+        }
+    }
+}

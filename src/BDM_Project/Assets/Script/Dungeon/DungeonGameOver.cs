@@ -1,0 +1,51 @@
+using UnityEngine;
+
+/// <summary>
+/// ダンジョン：終了（クリア・ゲームオーバー）
+/// </summary>
+public class DungeonGameOver : Tez.StateBehaviour
+{
+    private ResultType _result;
+
+    /// <summary>
+    /// このダンジョンの終了処理を済ませたか（二重に進めないように）
+    /// </summary>
+    private bool _finished;
+
+    /// <summary>
+    /// 結果を設定する（遷移の直前に呼ばれる）
+    /// </summary>
+    public void SetResult(ResultType type)
+    {
+        _result = type;
+    }
+
+    public override void StateBegin()
+    {
+        if (_finished)
+        {
+            return;
+        }
+
+        SceneDungeon sceneDungeon = FindObjectOfType<SceneDungeon>();
+        if (sceneDungeon == null)
+        {
+            Debug.LogWarning("DungeonGameOver : SceneDungeon が見つかりません");
+            return;
+        }
+        _finished = true;
+
+        // クリア時、最後のダンジョンでなければストーリーダイアログから次のダンジョンへ進む
+        bool nextDungeon = _result == ResultType.DungeonClear
+            && GameData._RoomData.CurrentMapStep < SingletonMonoBehaviour<DungeonManager>.Instance.DungeonData.mapData.Length - 1;
+
+        sceneDungeon.GameOver(_result);
+
+        if (nextDungeon)
+        {
+            GameData._RoomData.CurrentMapStep++;
+            GameData._RoomData.Floor = 0;
+            GameData._RoomData.SoulCount = 0;
+        }
+    }
+}
