@@ -93,7 +93,8 @@ namespace Example
             for (float time = 0f; time < TurnTimeout; time += GameScenes.FrameTime)
             {
                 if (scene != null && scene.CurrentState != sceneState) return "scene state is now " + scene.CurrentState.GetType().Name;
-                if (DialogOpen()) return "a dialog waits: click its buttons";
+                string dialog = OpenDialog();
+                if (dialog != null) return dialog;
                 if (dungeon == null) dungeon = TezFSM.FindFSM("DungeonManager"); // reloaded, or gone until the scene state changes
                 bool waiting = dungeon != null && dungeon.CurrentState is DungeonInputWait && DungeonEventManager.Instance.EventFinished && !FadeManager.Instance.IsFading;
                 if (!waiting) started = true;
@@ -104,11 +105,18 @@ namespace Example
             return "timed out after " + TurnTimeout + " s";
         }
 
-        static bool DialogOpen()
+        /// <summary>Names the dialog that waits for the player, with its text and buttons, or null.</summary>
+        static string OpenDialog()
         {
-            if (UnityEngine.Object.FindObjectOfType<EquipDialog>() != null || UnityEngine.Object.FindObjectOfType<StoryDialog>() != null) return true;
+            EquipDialog equip = UnityEngine.Object.FindObjectOfType<EquipDialog>();
+            StoryDialog story = UnityEngine.Object.FindObjectOfType<StoryDialog>();
             CostumeDialog costume = UnityEngine.Object.FindObjectOfType<CostumeDialog>();
-            return costume != null && costume.transform.Find("Panel").gameObject.activeSelf;
+            bool costumeOpen = costume != null && costume.transform.Find("Panel").gameObject.activeSelf;
+            if (equip == null && story == null && !costumeOpen) return null;
+            Host.Step(GameScenes.FrameTime); // the dialog fills its texts in Start
+            if (equip != null) return "equipment dialog: " + equip.ChangeTheText.text + " " + equip.NextEquipmentName.text + " " + equip.AfterEquipmentParam.text + equip.DifferenceValueText.text + " (click Yes or No)";
+            if (story != null) return "story dialog (click Back)";
+            return "costume dialog: " + costume.transform.Find("Panel/Background/CostumeName").GetComponent<Text>().text + " (click YesButton or NoButton)";
         }
 
         /// <summary>Invokes onClick of the active, interactable Button on the object of that name, then runs 1 s.</summary>
@@ -144,6 +152,7 @@ namespace Example
         static string Batch(bool timing)
         {
             pt.TestMain.TestMain batch = new pt.TestMain.TestMain();
+            batch.DebugLog = timing;
             if (timing)
             {
                 batch.DungeonProgressTest();

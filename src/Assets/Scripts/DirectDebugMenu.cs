@@ -327,7 +327,7 @@ public class DirectDebugMenu : SingletonMonoBehaviour<DirectDebugMenu> {
 		}
 		if (isNumber) {
 			SingletonMonoBehaviour<DungeonManager>.Instance.DestroyPlayer();
-			SingletonMonoBehaviour<DungeonManager>.Instance.CurrentFloor = -1;
+			SingletonMonoBehaviour<DungeonManager>.Instance.CurrentFloor = 0;
 			SingletonMonoBehaviour<DungeonManager>.Instance.RoomLoad(seed);
 
 			Text text2 = SeedTexts.transform.FindChild("CurrentSeedText").GetComponent<Text>();

@@ -6,9 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CacheComponent<T> where T : Component
 {
-    private readonly FindType _type;
-    private readonly string _name;
-    private readonly Transform _parent;
+    private readonly CacheGameObject _object;
     private T _cache;
 
     /// <summary>
@@ -16,9 +14,7 @@ public class CacheComponent<T> where T : Component
     /// </summary>
     public CacheComponent(FindType type, string name, Transform parent = null)
     {
-        _type = type;
-        _name = name;
-        _parent = parent;
+        _object = new CacheGameObject(type, name, parent);
         _cache = Resolve();
     }
 
@@ -56,7 +52,7 @@ public class CacheComponent<T> where T : Component
 
     private T Resolve()
     {
-        GameObject obj = CacheGameObject.Find(_type, _name, _parent);
+        GameObject obj = _object.cache;
         return obj != null ? obj.GetComponent<T>() : null;
     }
 }

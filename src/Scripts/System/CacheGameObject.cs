@@ -18,7 +18,7 @@ public class CacheGameObject
         _type = type;
         _name = name;
         _parent = parent;
-        _cache = Find(_type, _name, _parent);
+        _cache = Find();
     }
 
     /// <summary>
@@ -30,28 +30,26 @@ public class CacheGameObject
         {
             if (_cache == null)
             {
-                _cache = Find(_type, _name, _parent);
+                _cache = Find();
             }
             return _cache;
         }
     }
 
-    /// <summary>
-    /// 探し方に従って GameObject を探す(見つからなければ null)
-    /// </summary>
-    internal static GameObject Find(FindType type, string name, Transform parent)
+    // 探し方に従って GameObject を探す(見つからなければ null)
+    private GameObject Find()
     {
-        switch (type)
+        switch (_type)
         {
             case FindType.Find:
-                return GameObject.Find(name);
+                return GameObject.Find(_name);
             case FindType.WithTag:
-                return GameObject.FindWithTag(name);
+                return GameObject.FindWithTag(_name);
             case FindType.FindChild:
-                Transform child = parent != null ? parent.Find(name) : null;
+                Transform child = _parent != null ? _parent.Find(_name) : null;
                 return child != null ? child.gameObject : null;
             default:
-                return parent != null ? parent.gameObject : null;
+                return _parent != null ? _parent.gameObject : null;
         }
     }
 }

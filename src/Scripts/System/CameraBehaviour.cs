@@ -30,11 +30,6 @@ public class CameraBehaviour : SingletonMonoBehaviour<CameraBehaviour>
     /// </summary>
     public void TargetZoom(GameObject target, float zoom)
     {
-        if (target == null)
-        {
-            return;
-        }
-
         StopAllCoroutines();
         StartCoroutine(MoveTo(target.transform.position, _distance * zoom));
     }
@@ -44,11 +39,6 @@ public class CameraBehaviour : SingletonMonoBehaviour<CameraBehaviour>
     /// </summary>
     public void PlayerAttack(BaseCharacter target)
     {
-        if (target == null)
-        {
-            return;
-        }
-
         TargetZoom(target.gameObject, _attackZoom);
     }
 

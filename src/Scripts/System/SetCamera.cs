@@ -28,12 +28,6 @@ public class SetCamera : SingletonMonoBehaviour<SetCamera>
     /// </summary>
     public void Set(Vector3[] bounds)
     {
-        if (bounds == null || bounds.Length < 2)
-        {
-            Debug.LogWarning("SetCamera : 範囲が指定されていません");
-            return;
-        }
-
         Vector3 center = (bounds[0] + bounds[1]) * 0.5f;
         float size = Mathf.Max(Mathf.Abs(bounds[1].x - bounds[0].x), Mathf.Abs(bounds[1].z - bounds[0].z));
 

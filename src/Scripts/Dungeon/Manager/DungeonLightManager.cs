@@ -30,30 +30,13 @@ public class DungeonLightManager : SingletonMonoBehaviour<DungeonLightManager>
     [SerializeField]
     private float[] _intensities = { 1.0f, 1.1f, 1.0f, 0.6f, 0.8f, 0.9f, 0.8f, 0.9f, 0.9f, 1.0f, 0.8f };
 
-    private Light _light;
-
     /// <summary>
     /// マップの種類のライトにする
     /// </summary>
     public void SetDungeonLight(int mapType)
     {
-        if (mapType < 0 || mapType >= _colors.Length || mapType >= _intensities.Length)
-        {
-            Debug.LogWarning("DungeonLightManager : マップの種類 " + mapType + " のライトがありません");
-            return;
-        }
-
-        if (_light == null)
-        {
-            _light = GetComponent<Light>();
-        }
-        if (_light == null)
-        {
-            Debug.LogWarning("DungeonLightManager : Light がありません");
-            return;
-        }
-
-        _light.color = _colors[mapType];
-        _light.intensity = _intensities[mapType];
+        Light light = GetComponent<Light>();
+        light.color = _colors[mapType];
+        light.intensity = _intensities[mapType];
     }
 }

@@ -101,20 +101,12 @@ public class DungeonEnemyAction : Tez.StateBehaviour
         }
 
         // モンスターハウス
-        if (dungeon.MonsterHoles != null)
+        foreach (MonsterHole hole in dungeon.MonsterHoles)
         {
-            foreach (MonsterHole hole in new List<MonsterHole>(dungeon.MonsterHoles))
+            hole.EventExecute();
+            while (!eventManager.EventFinished)
             {
-                if (hole == null)
-                {
-                    continue;
-                }
-
-                hole.EventExecute();
-                while (!eventManager.EventFinished)
-                {
-                    yield return null;
-                }
+                yield return null;
             }
         }
 

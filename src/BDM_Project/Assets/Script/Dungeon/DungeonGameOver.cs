@@ -28,11 +28,6 @@ public class DungeonGameOver : Tez.StateBehaviour
         }
 
         SceneDungeon sceneDungeon = FindObjectOfType<SceneDungeon>();
-        if (sceneDungeon == null)
-        {
-            Debug.LogWarning("DungeonGameOver : SceneDungeon が見つかりません");
-            return;
-        }
         _finished = true;
 
         // クリア時、最後のダンジョンでなければストーリーダイアログから次のダンジョンへ進む
@@ -46,6 +41,9 @@ public class DungeonGameOver : Tez.StateBehaviour
             GameData._RoomData.CurrentMapStep++;
             GameData._RoomData.Floor = 0;
             GameData._RoomData.SoulCount = 0;
+            // 次のダンジョンは新しいシードとスタート位置で生成する
+            GameData._RoomData.StartPositionX = -1;
+            GameData._RoomData.StartPositionY = -1;
         }
     }
 }

@@ -25,7 +25,7 @@ public class DungeonInputWait : Tez.StateBehaviour
     /// </summary>
     public void Input(InputDirection dir)
     {
-        if (StateMachine == null || StateMachine.CurrentState != this || _inputAccepted)
+        if (StateMachine.CurrentState != this || _inputAccepted)
         {
             return;
         }

@@ -75,24 +75,8 @@ public class AnimationController : MonoBehaviour
     private float GetStateLength(string stateName)
     {
         BaseCharacter character = GetComponent<BaseCharacter>();
-        DungeonManager dungeon = SingletonMonoBehaviour<DungeonManager>.Instance;
-        if (character == null || string.IsNullOrEmpty(character.ID) || dungeon == null || dungeon.CAData == null || dungeon.CAData.Characters == null)
-        {
-            return DEFAULT_STATE_LENGTH;
-        }
-
-        CharacterAnimParameter parameter = dungeon.AnimationData(character.ID);
-        if (parameter == null || parameter.stateNames == null || parameter.stateLengths == null)
-        {
-            return DEFAULT_STATE_LENGTH;
-        }
-
-        int index = System.Array.IndexOf(parameter.stateNames, stateName);
-        if (index < 0 || index >= parameter.stateLengths.Length)
-        {
-            return DEFAULT_STATE_LENGTH;
-        }
-
-        return parameter.stateLengths[index];
+        CharacterAnimParameter parameter = character != null ? SingletonMonoBehaviour<DungeonManager>.Instance.AnimationData(character.ID) : null;
+        int index = parameter != null ? System.Array.IndexOf(parameter.stateNames, stateName) : -1;
+        return index >= 0 ? parameter.stateLengths[index] : DEFAULT_STATE_LENGTH;
     }
 }

@@ -150,12 +150,6 @@ public class BaseCharacter : MonoBehaviour
     /// </summary>
     public virtual void MoveStart(MapChip target)
     {
-        if (target == null)
-        {
-            SingletonMonoBehaviour<DungeonEventManager>.Instance.EventFinished = true;
-            return;
-        }
-
         LeaveCharacter();
         CurrentMapChip = target;
         PutInCharacter();
@@ -170,10 +164,7 @@ public class BaseCharacter : MonoBehaviour
     private IEnumerator Moving(Vector3 destination)
     {
         _isMoving = true;
-        if (_animationController != null)
-        {
-            _animationController.ChangeAnimation("RUN");
-        }
+        _animationController.ChangeAnimation("RUN");
 
         Vector3 start = transform.position;
         float time = 0f;
@@ -202,28 +193,20 @@ public class BaseCharacter : MonoBehaviour
         HP = (HP - damage) < 0 ? 0 : HP - damage;
 
         // ダメージ数値
-        Object damageTextPrefab = Resources.Load("Effect/DamageText");
-        if (damageTextPrefab != null)
-        {
-            GameObject damageText = Instantiate(damageTextPrefab, transform.position, Quaternion.identity) as GameObject;
-            damageText.transform.parent = transform;
-            damageText.transform.localPosition = Vector3.up * 13;
-            damageText.GetComponent<DamageText>().Value = damage;
-        }
+        GameObject damageText = Instantiate(Resources.Load("Effect/DamageText"), transform.position, Quaternion.identity) as GameObject;
+        damageText.transform.parent = transform;
+        damageText.transform.localPosition = Vector3.up * 13;
+        damageText.GetComponent<DamageText>().Value = damage;
 
         // ダメージモーション
-        if (_animationController != null && damageType != DamageType.GUARD)
+        if (damageType != DamageType.GUARD)
         {
             _animationController.ChangeAnimation("DAMAGE_1");
         }
 
         // ヒットエフェクト
-        Object hitPrefab = Resources.Load("Effect/Hit_01");
-        if (hitPrefab != null)
-        {
-            _effectObject = Instantiate(hitPrefab, transform.position + Vector3.up * HIT_EFFECT_HEIGHT, Quaternion.identity) as GameObject;
-            Destroy(_effectObject, HIT_EFFECT_LIFE_TIME);
-        }
+        _effectObject = Instantiate(Resources.Load("Effect/Hit_01"), transform.position + Vector3.up * HIT_EFFECT_HEIGHT, Quaternion.identity) as GameObject;
+        Destroy(_effectObject, HIT_EFFECT_LIFE_TIME);
 
         SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(damageType == DamageType.GUARD ? SoundManager.SE.GUARD : SoundManager.SE.HIT);
     }
@@ -233,11 +216,6 @@ public class BaseCharacter : MonoBehaviour
     /// </summary>
     public void ApplyDamage(BaseCharacter target, DamageType damageType)
     {
-        if (target == null)
-        {
-            return;
-        }
-
         int damage = (int)FormulaCalc.DamageEval(CSVFormula.GetFormula(FormulaLabel.Damage.ToString()), this, target);
         if (damageType == DamageType.CRITICAL)
         {
@@ -318,11 +296,6 @@ public class BaseCharacter : MonoBehaviour
     /// </summary>
     public void TargetLook(GameObject target)
     {
-        if (target == null)
-        {
-            return;
-        }
-
         Vector3 lookPosition = target.transform.position;
         lookPosition.y = transform.position.y;
         if (lookPosition != transform.position)
