@@ -1,3 +1,4 @@
+// Part of the console host that stands in for the Unity player (not the game's code).
 using System;
 using System.Globalization;
 using System.IO;
