@@ -223,7 +223,7 @@ namespace UnityEngine
                         default: Debug.LogError("Resources: " + file + ": unknown key '" + p.Name + "' on " + name); break;
                     }
                 }
-                catch (InvalidOperationException e)
+                catch (Exception e) when (e is InvalidOperationException || e is FormatException)
                 {
                     Debug.LogError("Resources: " + file + ": key '" + p.Name + "' on " + name + ": " + e.Message);
                 }
@@ -256,8 +256,7 @@ namespace UnityEngine
 
         static Vector3 Vector(JsonElement e)
         {
-            float[] f = new float[3];
-            for (int i = 0; i < 3 && i < e.GetArrayLength(); i++) f[i] = (float)e[i].GetDouble();
+            float[] f = Serialization.Floats(e, "xyz", 0f);
             return new Vector3(f[0], f[1], f[2]);
         }
 

@@ -204,7 +204,7 @@ namespace UnityEngine
         }
 
         /// <summary>Numbers from [a, b, ...] or {"x": a, ...}; missing ones are 0 (the last one <paramref name="lastDefault"/>).</summary>
-        static float[] Floats(JsonElement e, string names, float lastDefault)
+        internal static float[] Floats(JsonElement e, string names, float lastDefault)
         {
             float[] f = new float[names.Length];
             f[names.Length - 1] = lastDefault;

@@ -46,7 +46,7 @@ public class SpriteNumber : BaseSprite
     }
 
     /// <summary>
-    /// 数字のスプライト（名前がその数字のもの、無ければ並び順）
+    /// 数字のスプライト（名前がその数字のもの）
     /// </summary>
     private Sprite FindSprite(int digit)
     {
@@ -58,6 +58,6 @@ public class SpriteNumber : BaseSprite
                 return sprite;
             }
         }
-        return digit < _sprites.Length ? _sprites[digit] : null;
+        return null;
     }
 }
