@@ -3,6 +3,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Kender.uGUI;
 using Tez;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,7 +15,7 @@ namespace Example
     /// </summary>
     public static class Commands
     {
-        public const string Help = "commands: up | down | left | right | center | burst | click NAME | type PATH TEXT | mouse down|up | wait SECONDS | batch | batch-timing | show | quit";
+        public const string Help = "commands: up | down | left | right | center | burst | click NAME | type PATH TEXT | select NAME INDEX | key NAME... | mouse down|up | wait SECONDS | batch | batch-timing | show | quit";
 
         /// <summary>Game time after which a turn that never ends is given up.</summary>
         const float TurnTimeout = 30f;
@@ -40,8 +41,13 @@ namespace Example
                     case "right": message = Press(InputDirection.RIGHT); break;
                     case "center": message = Press(InputDirection.CENTER); break;
                     case "burst": message = Press(InputDirection.BURST_ATTACK); break;
-                    case "click" when arg != null: message = Click(arg); break;
+                    case "click" when arg != null:
+                        Component before = Dialog();
+                        message = Click(arg) ?? (Dialog() != before ? OpenDialog() : null); // a dialog the click opened
+                        break;
                     case "type" when arg != null: message = Type(arg, words.Length > 2 ? words[2] : string.Empty); break;
+                    case "select" when words.Length > 2: message = Select(arg, words[2]); break;
+                    case "key" when arg != null: message = Key(line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray()); break;
                     case "mouse" when arg == "down" || arg == "up":
                         Host.SetMouseButton(0, arg == "down");
                         Host.Step(GameScenes.FrameTime);
@@ -106,17 +112,24 @@ namespace Example
             return "timed out after " + TurnTimeout + " s";
         }
 
+        /// <summary>The dialog that is open (equipment, story, or the costume dialog with its panel shown), or null.</summary>
+        static Component Dialog()
+        {
+            CostumeDialog costume = UnityEngine.Object.FindObjectOfType<CostumeDialog>();
+            return (Component)UnityEngine.Object.FindObjectOfType<EquipDialog>() ?? (Component)UnityEngine.Object.FindObjectOfType<StoryDialog>()
+                ?? (costume != null && costume.transform.Find("Panel").gameObject.activeSelf ? costume : null);
+        }
+
         /// <summary>Names the dialog that waits for the player, with its text and buttons, or null.</summary>
         static string OpenDialog()
         {
-            EquipDialog equip = UnityEngine.Object.FindObjectOfType<EquipDialog>();
-            StoryDialog story = UnityEngine.Object.FindObjectOfType<StoryDialog>();
-            CostumeDialog costume = UnityEngine.Object.FindObjectOfType<CostumeDialog>();
-            bool costumeOpen = costume != null && costume.transform.Find("Panel").gameObject.activeSelf;
-            if (equip == null && story == null && !costumeOpen) return null;
+            Component dialog = Dialog();
+            if (dialog == null) return null;
             Host.Step(GameScenes.FrameTime); // the dialog fills its texts in Start
+            EquipDialog equip = dialog as EquipDialog;
+            CostumeDialog costume = dialog as CostumeDialog;
             if (equip != null) return "equipment dialog: " + equip.ChangeTheText.text + " " + equip.NextEquipmentName.text + " " + equip.AfterEquipmentParam.text + equip.DifferenceValueText.text + " (click Yes or No)";
-            if (story != null) return "story dialog (click Back)";
+            if (costume == null) return "story dialog (click Back)";
             return "costume dialog: " + costume.transform.Find("Panel/Background/CostumeName").GetComponent<Text>().text + " (click YesButton or NoButton)";
         }
 
@@ -134,6 +147,29 @@ namespace Example
             if (!interactable) return name + " is not interactable";
             button.onClick.Invoke();
             Host.Run(1f, GameScenes.FrameTime);
+            return null;
+        }
+
+        /// <summary>Sets SelectedIndex of the ComboBox on the active object of that name, then runs 1 s.</summary>
+        public static string Select(string name, string index)
+        {
+            ComboBox box = UnityEngine.Object.FindObjectsOfType(typeof(ComboBox)).Cast<ComboBox>().FirstOrDefault(b => b.name == name);
+            if (box == null) return "no active ComboBox named " + name;
+            if (!int.TryParse(index, out int i) || i < 0 || i >= box.Items.Length) return name + " has no entry " + index + " (0 to " + (box.Items.Length - 1) + ")";
+            box.SelectedIndex = i;
+            Host.Run(1f, GameScenes.FrameTime);
+            return null;
+        }
+
+        /// <summary>Holds the named KeyCodes down together for one frame, then releases them.</summary>
+        static string Key(string[] names)
+        {
+            string unknown = names.FirstOrDefault(n => !Enum.IsDefined(typeof(KeyCode), n));
+            if (unknown != null) return "no KeyCode named " + unknown;
+            KeyCode[] keys = names.Select(n => (KeyCode)Enum.Parse(typeof(KeyCode), n)).ToArray();
+            foreach (KeyCode key in keys) Host.SetKey(key, true);
+            Host.Step(GameScenes.FrameTime);
+            foreach (KeyCode key in keys) Host.SetKey(key, false);
             return null;
         }
 

@@ -1,4 +1,6 @@
 // Part of the console host that stands in for the Unity player (not the game's code).
+using System.Collections.Generic;
+using System.Linq;
 using Kender.uGUI;
 using Tez;
 using UnityEngine;
@@ -209,8 +211,12 @@ namespace Example
             Transform seed = Ui("SeedTexts", content).transform;
             Label("CurrentSeedText", seed);
             Label("Text", Ui("InputSeed", seed).transform);
-            Ui("MapComboBox", Ui("ChangeStageStates", content).transform).AddComponent<ComboBox>();
-            Ui("BackgroundComboBox", Ui("ChangeBackground", content).transform).AddComponent<ComboBox>();
+            // The inspector's lists: the dungeons' names in order, and one entry per Material/BG_n that loads.
+            Ui("MapComboBox", Ui("ChangeStageStates", content).transform).AddComponent<ComboBox>().Items =
+                DungeonManager.Instance.DungeonData.mapData.Select(m => m.GetMapName()).ToArray();
+            List<string> backgrounds = new List<string>();
+            while (Resources.Load<Material>("Material/BG_" + (backgrounds.Count + 1)) != null) backgrounds.Add("BG_" + (backgrounds.Count + 1));
+            Ui("BackgroundComboBox", Ui("ChangeBackground", content).transform).AddComponent<ComboBox>().Items = backgrounds.ToArray();
             Transform parameters = Ui("ChangeParametor", content).transform;
             Ui("InvisibilityPlayerToggle", parameters).AddComponent<Toggle>().isOn = false;
             Ui("InvisibilityEnemyToggle", parameters).AddComponent<Toggle>().isOn = false;

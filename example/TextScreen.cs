@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Text;
 using Tez;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -27,9 +28,10 @@ namespace Example
             if (dungeonFsm == null || player == null || chips == null || player.CurrentMapChip == null) return s.ToString();
 
             s.AppendLine(string.Format(CultureInfo.InvariantCulture,
-                "floor {0}-{1}  HP {2}/{3}  ATK {4:0.#} DEF {5:0.#}  coins {6}  key {7}  souls {8}/{9}",
+                "floor {0}-{1}  HP {2}/{3}  ATK {4:0.#} DEF {5:0.#}  coins {6}  key {7}  souls {8}/{9}  rank ATK {10} DEF {11} HP {12}",
                 GameData._RoomData.CurrentMapStep + 1, dungeon.CurrentFloor + 1, player.HP, player.MAX_HP, player.ATK, player.DEF,
-                GameData._PlayerStatus.Coin, player.PossessionKey ? "yes" : "no", player.BossSoul, dungeon.BossSoulMax));
+                GameData._PlayerStatus.Coin, player.PossessionKey ? "yes" : "no", player.BossSoul, dungeon.BossSoulMax,
+                Rank("Attack"), Rank("Defense"), Rank("Life")));
             // UP is column - 1 and LEFT is row + 1, so lines run down the columns and letters run down the rows.
             for (int column = 0; column <= chips.MapHeight; column++)
             {
@@ -38,6 +40,13 @@ namespace Example
                 s.AppendLine();
             }
             return s.AppendLine(Legend).ToString();
+        }
+
+        /// <summary>The rank letter that Status writes into the StatusUI's row of that name.</summary>
+        static string Rank(string row)
+        {
+            GameObject status = GameObject.FindWithTag("UIStatus");
+            return status != null ? status.transform.Find(row + "/Rank").GetComponent<Text>().text : "-";
         }
 
         static string StateName(TezFSM fsm)
@@ -64,9 +73,9 @@ namespace Example
                 return 'O';
             }
             if (dungeon.MonsterHoles != null && dungeon.MonsterHoles.Exists(h => h != null && h.IsOnMapChip == chip.gameObject)) return 'H';
+            if (chip.IsOnDoor) return 'D';
             if (chip.Attribute == "River") return '~';
-            if (chip.Attribute == "Bridge") return '=';
-            return chip.IsOnDoor ? 'D' : '.';
+            return chip.Attribute == "Bridge" ? '=' : '.';
         }
     }
 }

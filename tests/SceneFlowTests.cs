@@ -154,6 +154,14 @@ namespace Game.Tests
             Play.Click("DungeonClear");
             Assert.NotNull(Object.FindObjectOfType<StoryDialog>());
             Assert.Equal(1, GameData._RoomData.CurrentMapStep);
+
+            // The map list: the picked dungeon starts after the story, with the boxes of the dungeons before it.
+            StoryThenNextDungeon();
+            Play.Debug();
+            Assert.Null(Commands.Select("MapComboBox", "4"));
+            StoryThenNextDungeon();
+            Assert.Contains("floor 5-1", TextScreen.Render());
+            Assert.True(Player.Instance.ATK > 5 && Player.Instance.DEF > 2 && Player.Instance.MAX_HP > 30);
         }
     }
 }
