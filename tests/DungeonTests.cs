@@ -149,6 +149,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TreasureBoxCostumeDialogNoKeepsTheCostumeAndLeavesThePlayerDressable()
+        {
+            Box("TreasureBox", false, _beside);
+            Play.SeedWhere(() => Random.Range(0, 10) >= 0 && Random.Range(0, 100) >= TDDefine.WEAPON_RATE + TDDefine.SHIELD_RATE);
+            Commands.Press(_side);
+            Play.Click("NoButton");
+            Assert.True(Play.Until(() => Play.Waiting));
+            Assert.Equal(0, DungeonManager.Instance.CurrentCostumeNumber);
+
+            // The debug menu's map list changes the costume straight on the player (TreasureBox.GetEquipment).
+            _player.ChangeCostume(2);
+            Assert.Equal(2, DungeonManager.Instance.CurrentCostumeNumber);
+        }
+
+        [Fact]
         public void DoorWithTheKeyLeadsToTheNextFloor()
         {
             Play.Debug("GetKey", "DoorWarp");

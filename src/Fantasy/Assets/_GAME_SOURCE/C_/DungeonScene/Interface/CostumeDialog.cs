@@ -88,6 +88,7 @@ public class CostumeDialog : MonoBehaviour
 
     public void NoButton()
     {
+        Player.Instance.GetMeshComponents(Player.Instance.gameObject);
         Destroy(_character);
         _panel.SetActive(false);
         SingletonMonoBehaviour<DungeonEventManager>.Instance.EventFinished = true; //イベント終了処理   
