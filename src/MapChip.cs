@@ -104,7 +104,7 @@ public class MapChip : MonoBehaviour
 
     public void SetName(string newName)
     {
-        if (newName != null && newName.Length > 1)
+        if (newName != null && newName.Length > 0)
         {
             _name = newName;
         }
@@ -112,7 +112,7 @@ public class MapChip : MonoBehaviour
 
     public void SetID(string newID)
     {
-        if (newID != null && newID.Length > 1)
+        if (newID != null && newID.Length > 0)
         {
             _id = newID;
         }

@@ -111,8 +111,12 @@ namespace Game.Tests
             Play.SeedWhere(() => Random.Range(0, 10) >= 0 && Random.Range(0, 100) < TDDefine.WEAPON_RATE);
             Commands.Press(_side);
             EquipInfo offered = EquipmentChange.Instance.AfterInfo;
-            Assert.NotNull(Object.FindObjectOfType<EquipDialog>());
+            EquipDialog dialog = Object.FindObjectOfType<EquipDialog>();
+            Assert.NotNull(dialog);
             Assert.Equal(EquipmentType.Weapon, offered.EquipType);
+            // The weapon takes its pose from its data (turned 45 degrees); the dialog keeps its own.
+            Assert.Equal(45f, dialog.AfterBackground.transform.GetChild(0).localRotation.eulerAngles.z, 3);
+            Assert.Equal(Vector3.zero, dialog.transform.eulerAngles);
 
             Play.Click(yes ? "Yes" : "No");
             Assert.True(Play.Until(() => Play.Waiting && Object.FindObjectOfType<EquipDialog>() == null));

@@ -953,15 +953,15 @@ public class MapChipManager : MonoBehaviour
         if (row == 0)
         {
             chips[0] = _allMapChips[row + 1, column].gameObject;
-            chips[1] = _allMapChips[row, column - 1].gameObject;
-            chips[2] = _allMapChips[row, column + 1].gameObject;
+            chips[1] = column > 0 ? _allMapChips[row, column - 1].gameObject : null;
+            chips[2] = column < _mapChipHeight - 1 ? _allMapChips[row, column + 1].gameObject : null;
 
         }
         else if (row == _mapChipWidth - 1)
         {
             chips[0] = _allMapChips[row - 1, column].gameObject;
-            chips[1] = _allMapChips[row, column - 1].gameObject;
-            chips[2] = _allMapChips[row, column + 1].gameObject;
+            chips[1] = column > 0 ? _allMapChips[row, column - 1].gameObject : null;
+            chips[2] = column < _mapChipHeight - 1 ? _allMapChips[row, column + 1].gameObject : null;
         }
         else if (column == 0)
         {
@@ -1017,7 +1017,7 @@ public class MapChipManager : MonoBehaviour
     {
         bool b = false;
 
-        if (x >= 0 && y >= 0 && x <= MapWidth && y <= MapHeight)
+        if (x > 0 && y > 0 && x <= MapWidth && y <= MapHeight)
         {
             if (_allMapChips[x, y].GetComponent<MapChip>()._path
              && _allMapChips[x - 1, y].GetComponent<MapChip>()._path

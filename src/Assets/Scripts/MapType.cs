@@ -134,7 +134,7 @@ public class MapType : SingletonMonoBehaviour<MapType>
 		objMapChip.GetComponent<MapChip>().Path = true;
 
 		//ゴール地点を道に
-		objMapChip = _mapChipManager.GetMapChip( _mapChipManager.StartX , _mapChipManager.StartY ).gameObject;
+		objMapChip = _mapChipManager.GetMapChip( _mapChipManager.DoorFrontX , _mapChipManager.DoorFrontY ).gameObject;
 		objMapChip = this.MapChipChange( objMapChip );
 		objMapChip.GetComponent<MapChip>().Path = true;
 

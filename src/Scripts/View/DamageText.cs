@@ -38,7 +38,7 @@ public class DamageText : SpriteNumber
 
         SetBezier(digit);
 
-        StopCoroutine("FadeToOrder");
+        StopAllCoroutines();
         StartCoroutine(FadeToOrder(0, digit, 0f, 1f, 0.3f));
     }
 

@@ -25,6 +25,7 @@ public class CostumeInfo
         _costumeName = string.Empty;
         _attack = 0;
         _defence = 0;
+        _hp = 0;
     }
 
     public string EquipName

@@ -40,7 +40,7 @@ public class EquipData : ScriptableObject
 
         // 階層とボスソウル数からレベルを決める(DungeonManager の CurrentFloor / BossSoulMax と同じ値)
         int baseLevel = GameData._RoomData.Floor + GameData._RoomData.SoulMax * BOSS_SOUL_RATE;
-        info.EquipLv = Random.Range(baseLevel - LEVEL_RANGE, baseLevel + LEVEL_RANGE);
+        info.EquipLv = Random.Range(baseLevel - LEVEL_RANGE, baseLevel + LEVEL_RANGE + 1);
         if (info.EquipType == EquipmentType.Weapon)
         {
             info.Atk = status._addAttack + info.EquipLv;

@@ -61,7 +61,9 @@ public class EquipDialog : MonoBehaviour {
 
     private Transform GetEquipmentTransform(EquipData data, bool beforeJudge)
     {
-        Transform t = this.transform;
+        // 値を渡すためだけの一時オブジェクト(フレームの終わりに破棄される)
+        Transform t = new GameObject("EquipmentTransform").transform;
+        Destroy(t.gameObject);
         if (beforeJudge)
         {
             t.position = data.dialogTransform.beforePos;

@@ -23,13 +23,14 @@ public class EquipStatus : MonoBehaviour {
         Info = new EquipInfo();
         Info.EquipObjPath = _name;
         Info.EquipName = name;
+        Info.EquipType = _equipmentType;
         int MinRandVal = 3;
         int bossSoulRate = 3;
         int bossSoulMax = SingletonMonoBehaviour<DungeonManager>.Instance.BossSoulMax;
         int currentFloor = SingletonMonoBehaviour<DungeonManager>.Instance.CurrentFloor;
         int minRandNum = currentFloor + (bossSoulMax * bossSoulRate) - MinRandVal;
         int maxRandNum = currentFloor + (bossSoulMax * bossSoulRate) + MinRandVal;
-        Info.EquipLv = UnityEngine.Random.Range(minRandNum, maxRandNum);
+        Info.EquipLv = UnityEngine.Random.Range(minRandNum, maxRandNum + 1);
         if (_equipmentType == EquipmentType.Weapon)
         {
             Info.Atk = _addAttack + Info.EquipLv;

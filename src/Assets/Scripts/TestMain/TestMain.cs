@@ -266,7 +266,7 @@ namespace pt.TestMain
         {
             for (int i = 0; i < _onStageActors.Count; i++)
             {
-                int rnd = UnityEngine.Random.Range(0, _onStageActors.Count);
+                int rnd = UnityEngine.Random.Range(i, _onStageActors.Count);
 
                 Actor.Actor tmp = _onStageActors[rnd];
                 _onStageActors[rnd] = _onStageActors[i];

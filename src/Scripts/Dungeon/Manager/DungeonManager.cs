@@ -514,7 +514,9 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
 		_player.GetComponent<Player>().PossessionKey = false;
 
 		//プレイヤーのコライダー
-		_player.AddComponent<BoxCollider>();
+		if (_player.GetComponent<BoxCollider>() == null) {
+			_player.AddComponent<BoxCollider>();
+		}
 		_player.GetComponent<BoxCollider>().size = new Vector3(_colliderBoxSize, _colliderBoxSize * 2, _colliderBoxSize);
 		_player.GetComponent<BoxCollider>().center = new Vector3(0, _colliderBoxSize, 0);
 
@@ -1009,8 +1011,7 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
 	/// <param name="typeNumber">Type number.</param>
 	public string GetMapTypeName (int typeNumber){
 		string mapName = string.Empty;
-		_currentType = typeNumber;
-		mapName = MapTypeName;
+		mapName = DungeonData.mapData [typeNumber].GetMapName();
 		return mapName;
 	}
 

@@ -9,6 +9,8 @@ public class EnemyUIManager : MonoBehaviour {
     MeshRenderer _hpGaugeBack;
     // HPゲージのPanelGauge
     CacheComponent<PanelGauge> _panelGauge;
+    // 表示中のゲージのコルーチン
+    Coroutine _activeGauge;
     
     void Awake()
     {
@@ -19,7 +21,11 @@ public class EnemyUIManager : MonoBehaviour {
     // 体力バーを更新
     public void UpdateGauge(float maxValue, float currentValue)
     {
-        StartCoroutine(ActiveGauge(maxValue, currentValue));
+        if (_activeGauge != null)
+        {
+            StopCoroutine(_activeGauge);
+        }
+        _activeGauge = StartCoroutine(ActiveGauge(maxValue, currentValue));
     }
     
     // ゲージ表示(一定時間後に非表示へ)
@@ -30,7 +36,10 @@ public class EnemyUIManager : MonoBehaviour {
         {
             Debug.Log("青鬼じゃないかな");
         }
-        _panelGauge.cache.UpdateGauge(maxValue, currentValue);
+        if (_panelGauge.cache != null)
+        {
+            _panelGauge.cache.UpdateGauge(maxValue, currentValue);
+        }
 
         yield return new WaitForSeconds(2.0f);
 		DeactiveMesh();

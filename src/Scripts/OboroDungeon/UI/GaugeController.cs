@@ -19,6 +19,9 @@ public class GaugeController : MonoBehaviour {
     // Gauge自身のScale.x
     float _defaultSize;
 
+    // 実行中のゲージ更新アニメーション
+    Coroutine _updateGaugeAnimation;
+
     void Awake()
     {
         _uiCamera = new CacheComponent<Camera>(FindType.WithTag, "UICamera");
@@ -79,8 +82,11 @@ public class GaugeController : MonoBehaviour {
     {
         if (animating)
         {
-            StopCoroutine("UpdateGaugeAnimation");
-            StartCoroutine(UpdateGaugeAnimation(maxValue, currentValue));
+            if (_updateGaugeAnimation != null)
+            {
+                StopCoroutine(_updateGaugeAnimation);
+            }
+            _updateGaugeAnimation = StartCoroutine(UpdateGaugeAnimation(maxValue, currentValue));
         }
         else
         {

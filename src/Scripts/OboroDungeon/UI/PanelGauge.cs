@@ -5,6 +5,8 @@ public class PanelGauge : MonoBehaviour {
     GameObject _gaugePanel;
     float _initialSizeX;
     float _initialPosX;
+    // 実行中のゲージ更新のコルーチン
+    Coroutine _animateUpdateGauge;
 
 
     void Start()
@@ -16,7 +18,11 @@ public class PanelGauge : MonoBehaviour {
 
     public void UpdateGauge(float maxValue, float value)
     {
-        StartCoroutine(AnimateUpdateGauge(maxValue, value));
+        if (_animateUpdateGauge != null)
+        {
+            StopCoroutine(_animateUpdateGauge);
+        }
+        _animateUpdateGauge = StartCoroutine(AnimateUpdateGauge(maxValue, value));
     }
 
     IEnumerator AnimateUpdateGauge(float maxValue, float value)

@@ -144,6 +144,10 @@ public class DungeonEventManager : SingletonMonoBehaviour<DungeonEventManager> {
 			}
 		}
 
+		if (mc == null) {
+			return CharacterEventType.SKIP;
+		}
+
 		// 当たり判定
 		if (Player.Instance.CheckEnemy(InputDir)) {
 			return CharacterEventType.ATTACK;
@@ -345,6 +349,7 @@ public class DungeonEventManager : SingletonMonoBehaviour<DungeonEventManager> {
 		callBack = _dungeonManager.FindState<DungeonPlayerAction>().TransitionInputWait;
 	
 		if (Player.Instance.AngryValue < 8) {
+			EventFinished = true;
 			return;
 		}
 

@@ -58,7 +58,7 @@ public class DungeonInputWait : Tez.StateBehaviour
                 return true;
 
             case InputDirection.BURST_ATTACK:
-                // 怒りゲージが足りないとバースト攻撃のイベントが終わらない
+                // 怒りゲージが足りない間はバーストボタンが出ない(InputManager.UpdateUI)
                 return player.AngryValue >= BURST_ANGRY_VALUE;
 
             case InputDirection.NONE:

@@ -57,6 +57,7 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager> {
 	IEnumerator TransScene(string scene, float interval)
 	{
 		_isFading = true;
+		_fadeImage.cache.enabled = true;
 
 		float time = 0.0f;
 		while (time <= interval) {
@@ -76,6 +77,7 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager> {
 		}
 		FadeAlpha = 0.0f;
 
+		_fadeImage.cache.enabled = false;
 		_isFading = false;
 	}
 

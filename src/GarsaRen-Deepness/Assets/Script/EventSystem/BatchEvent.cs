@@ -439,12 +439,16 @@ namespace pt.Event
             // 盾のレート内
             else if (rand <= TDDefine.WEAPON_RATE + TDDefine.SHIELD_RATE)
             {
+                passDatas["EventCategory"] = EventCategory.CHANGE_SHIELD;
+
                 FireOfEvent(EventCategory.CHANGE_SHIELD, null, subCallback);
 
             }
             // コスチュームのレート内
             else if (rand <= TDDefine.WEAPON_RATE + TDDefine.SHIELD_RATE + TDDefine.COSTUME_RATE)
             {
+                passDatas["EventCategory"] = EventCategory.CHANGE_COSTUME;
+
                 FireOfEvent(EventCategory.CHANGE_COSTUME, null, delegate (Hashtable hash) {
                     if (hash.ContainsKey("CostumeParams"))
                     {

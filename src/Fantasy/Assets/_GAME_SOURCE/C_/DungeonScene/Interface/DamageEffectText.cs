@@ -48,6 +48,7 @@ public class DamageEffectText : MonoBehaviour
         SetPosition();
 
         GetComponentInChildren<Text>().text = damage + string.Empty;
+        StartCoroutine(Up());
     }
 
     private void SetPosition()
