@@ -52,7 +52,7 @@ namespace pt.ActorManager {
         /// 指定したカテゴリ内の次のアクターを返す
         /// </summary>
         public pt.Actor.Actor NextSpetialCategoryActor(pt.Actor.ActorCategory category) {
-            return _parent.OnStageActors.Skip(_currentIndex + 1).Where(x => x.Category == category).FirstOrDefault();
+            return CurrentIndexAfterActors().Where(x => x.Category == category).FirstOrDefault();
         }
 
         /// <summary>
