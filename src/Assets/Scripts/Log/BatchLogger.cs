@@ -103,47 +103,47 @@ namespace pt.Log
             
             string[] items = 
                 new string[COL_MAX].Select(x => string.Empty).ToArray();
-            items[1] = "Event category";
-            items[2] = "Event remark";
+            items[(int)ColNum.EventCategory] = "Event category";
+            items[(int)ColNum.EventRemark] = "Event remark";
             
-            items[4] = "Dungeon name";
-            items[5] = "Floor";
-            items[6] = "Current boss soul";
+            items[(int)ColNum.DungeonName] = "Dungeon name";
+            items[(int)ColNum.Floor] = "Floor";
+            items[(int)ColNum.CurrentBossSoul] = "Current boss soul";
                 
-            items[8] = "Atk";
-            items[9] = "Def";
-            items[10] = "Hp";
+            items[(int)ColNum.ReAtk] = "Atk";
+            items[(int)ColNum.ReDef] = "Def";
+            items[(int)ColNum.ReHp] = "Hp";
                 
-            items[14] = "Name";
-            items[16] = "(Calced)Atk";
-            items[17] = "(Calced)Def";
-            items[15] = "(Calced)Hp";
-            items[12] = "Damage";
-            items[19] = "Current hp";
-            items[20] = "Calced atk";
-            items[21] = "Calced def";
-            items[22] = "Calced hp";
-            items[23] = "Unit atk";
-            items[24] = "Unit def";
-            items[25] = "Unit hp";
-            items[26] = "Add atk";
-            items[27] = "Add def";
-            items[28] = "Add hp";
-            items[29] = "Weapon name";
-            items[30] = "Weapon atk";
-            items[31] = "Shield name";
-            items[32] = "Shield def";
-            items[33] = "Costume name";
-            items[34] = "Costume atk";
-            items[35] = "Costume def";
-            items[36] = "Costume hp";
+            items[(int)ColNum.EnemyName] = "Name";
+            items[(int)ColNum.EnemyAtk] = "(Calced)Atk";
+            items[(int)ColNum.EnemyDef] = "(Calced)Def";
+            items[(int)ColNum.EnemyHp] = "(Calced)Hp";
+            items[(int)ColNum.Damage] = "Damage";
+            items[(int)ColNum.CurrentHp] = "Current hp";
+            items[(int)ColNum.CalcedAtk] = "Calced atk";
+            items[(int)ColNum.CalcedDef] = "Calced def";
+            items[(int)ColNum.CalcedHp] = "Calced hp";
+            items[(int)ColNum.UnitAtk] = "Unit atk";
+            items[(int)ColNum.UnitDef] = "Unit def";
+            items[(int)ColNum.UnitHp] = "Unit hp";
+            items[(int)ColNum.AddAtk] = "Add atk";
+            items[(int)ColNum.AddDef] = "Add def";
+            items[(int)ColNum.AddHp] = "Add hp";
+            items[(int)ColNum.WeaponName] = "Weapon name";
+            items[(int)ColNum.WeaponAtk] = "Weapon atk";
+            items[(int)ColNum.ShieldName] = "Shield name";
+            items[(int)ColNum.ShieldDef] = "Shield def";
+            items[(int)ColNum.CostumeName] = "Costume name";
+            items[(int)ColNum.CostumeAtk] = "Costume atk";
+            items[(int)ColNum.CostumeDef] = "Costume def";
+            items[(int)ColNum.CostumeHp] = "Costume hp";
                 
-            items[38] = "Enemy count";
-            items[39] = "Treasure box count";
-            items[40] = "Wood box count";
-            items[41] = "Recovery item count";
-            items[42] = "Key count";
-            items[43] = "Boss soul count";
+            items[(int)ColNum.EnemyCount] = "Enemy count";
+            items[(int)ColNum.TreasureBox] = "Treasure box count";
+            items[(int)ColNum.WoodBox] = "Wood box count";
+            items[(int)ColNum.RecoveryItem] = "Recovery item count";
+            items[(int)ColNum.Key] = "Key count";
+            items[(int)ColNum.BossSoul] = "Boss soul count";
             _allLog.Add(items);
         }
         
