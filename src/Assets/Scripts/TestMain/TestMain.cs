@@ -317,16 +317,16 @@ namespace pt.TestMain
                     bool hasKey = false;
                     do
                     {
-                        Actor.Actor _currentActor = _actorManager.CurrentActor();
-                        if (_currentActor == null)
+                        Actor.Actor currentActor = _actorManager.CurrentActor();
+                        if (currentActor == null)
                         {
                             break;
                         }
 
-                        switch (_currentActor.Category)
+                        switch (currentActor.Category)
                         {
                             case ActorCategory.ENEMY :
-                                Enemy enemy = (Enemy)_currentActor;
+                                Enemy enemy = (Enemy)currentActor;
                                 while (!enemy.Status.IsDead)
                                 {
                                     AttackFromEnemy(enemy);
@@ -360,7 +360,7 @@ namespace pt.TestMain
                                 break;
                             case ActorCategory.RECOVERY :
                                 Hashtable h = new Hashtable();
-                                BatchEvent.SetActorToHashtable(ref h, _currentActor);
+                                BatchEvent.SetActorToHashtable(ref h, currentActor);
                                 BatchEvent.Instance.FireOfEvent(
                                     EventCategory.GET_RECOVER_ITEM, 
                                     h,
@@ -401,10 +401,10 @@ namespace pt.TestMain
 
                 do
                 {
-                    Actor.Actor _currentActor = _actorManager.CurrentActor();
-                    if(_currentActor == null) break;
+                    Actor.Actor currentActor = _actorManager.CurrentActor();
+                    if(currentActor == null) break;
                     
-                    Enemy enemy = _currentActor as Enemy;
+                    Enemy enemy = currentActor as Enemy;
                     if (enemy != null)
                     {
                         while (!enemy.Status.IsDead)
@@ -644,7 +644,7 @@ namespace pt.TestMain
         private CharacterData RandomSelectEnemy(MapData mapData)
         {
             EnemyPercent enemyPercent = 
-                mapData.enemyPercent.Reverse().Where(x => (int)x.Turn < _currentFloor).First();
+                mapData.enemyPercent.Reverse().Where(x => x.Turn < _currentFloor).First();
             
             int maxPercentAmount = enemyPercent.Percent.Sum(); ;
             

@@ -600,10 +600,10 @@ namespace pt.Event
             MapData mapData = _testMain.CurrentMapData;
 
 			int weaponNum = Random.Range(mapData.weakWeaponNum, mapData.strongWeaponNum);
-            EquipData biki = EquipData.Trace(_testMain.EquipmentsList.weaponList[weaponNum]);
-            _testMain.PlayerCharacter.Weapon = biki;
+            EquipData weapon = EquipData.Trace(_testMain.EquipmentsList.weaponList[weaponNum]);
+            _testMain.PlayerCharacter.Weapon = weapon;
 
-            biki.ATK = (float)BatchFormula.Eval(CSVFormula.GetFormula(FormulaLabel.Weapon.ToString()));
+            weapon.ATK = (float)BatchFormula.Eval(CSVFormula.GetFormula(FormulaLabel.Weapon.ToString()));
            
             _testMain.Logger.Log(EventCategory.CHANGE_WEAPON);
 
@@ -626,10 +626,10 @@ namespace pt.Event
             MapData mapData = _testMain.CurrentMapData;
 
             int shieldNum = Random.Range(mapData.weakShieldNum, mapData.strongShieldNum);
-            EquipData biki = EquipData.Trace(_testMain.EquipmentsList.shieldList[shieldNum]);
-            _testMain.PlayerCharacter.Shield = biki;
+            EquipData shield = EquipData.Trace(_testMain.EquipmentsList.shieldList[shieldNum]);
+            _testMain.PlayerCharacter.Shield = shield;
 
-            biki.DEF = (float)BatchFormula.Eval(CSVFormula.GetFormula(FormulaLabel.Shield.ToString()));
+            shield.DEF = (float)BatchFormula.Eval(CSVFormula.GetFormula(FormulaLabel.Shield.ToString()));
 
             _testMain.Logger.Log(EventCategory.CHANGE_SHIELD);
 
