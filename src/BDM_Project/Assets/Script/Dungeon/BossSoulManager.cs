@@ -28,13 +28,13 @@ public class BossSoulManager : SingletonMonoBehaviour<BossSoulManager> {
 	}
 
 	public void SetSockets(int num) {
-		float rad = 360.0f / num;
+		float angleStep = 360.0f / num;
 		for (int i = 0; i < num; i++) {
 			RectTransform rt = _sockets [i].cache.transform as RectTransform;
 			RectTransform cent = _socketBase.transform as RectTransform;
-			float x = rad * i + _offSet;
+			float angle = angleStep * i + _offSet;
 
-			rt.anchoredPosition = cent.anchoredPosition + (new Vector2(Mathf.Cos(x * Mathf.Deg2Rad), Mathf.Sin(x * Mathf.Deg2Rad)) * _socketRadius);
+			rt.anchoredPosition = cent.anchoredPosition + (new Vector2(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad)) * _socketRadius);
 		}
 	}
 
@@ -53,11 +53,11 @@ public class BossSoulManager : SingletonMonoBehaviour<BossSoulManager> {
 		GameObject soul = _sockets [_soulCount].cache.transform.FindChild ("Soul").gameObject;
 
 		// ボスコアオブジェクトのワールド座標を変換してUIコンポーネントの座標へ変換する
-		Vector2 screenPoint = Vector2.zero;
-		Vector2 point = (Vector2)Camera.main.WorldToScreenPoint(soulObject.transform.position);
-		RectTransformUtility.ScreenPointToLocalPointInRectangle (_sockets[_soulCount].cache.GetComponent<RectTransform>(), point, _uiCam.cache, out screenPoint);
+		Vector2 localPoint = Vector2.zero;
+		Vector2 screenPoint = Camera.main.WorldToScreenPoint(soulObject.transform.position);
+		RectTransformUtility.ScreenPointToLocalPointInRectangle (_sockets[_soulCount].cache.GetComponent<RectTransform>(), screenPoint, _uiCam.cache, out localPoint);
 
-		soul.transform.localPosition = screenPoint;
+		soul.transform.localPosition = localPoint;
 		StartCoroutine(SoulAnimation(soul));
 		_souls.Add (soul);
 
