@@ -66,16 +66,15 @@ public class DungeonEventManager : SingletonMonoBehaviour<DungeonEventManager> {
 		_character = character;
 		_mapChip = GetNextMapchip(character, dir);
 
-		MapChip mc = _mapChip;
 		CharacterEventType nextEvent = CharacterEventType.SKIP;
 		if (dir == InputDirection.BURST_ATTACK) {
 			nextEvent = CharacterEventType.BURST_ATTACK;
 		} else if (character.GetType() == typeof(Player)) {
-			nextEvent = CheckNextEventOnPlayer(mc);
+			nextEvent = CheckNextEventOnPlayer(_mapChip);
 		}
 		else
 		{
-			nextEvent = CheckNextEventOnEnemy(mc);
+			nextEvent = CheckNextEventOnEnemy(_mapChip);
 		}
 
 		StartCoroutine(ExecuteEvent(nextEvent));

@@ -164,10 +164,7 @@ public class Player : BaseCharacter
     //プレイヤーのスクリーン座標の取得
     private Vector3 GetThisScreenPoint()
     {
-        Vector3 screenPoint = Vector3.zero;
-        screenPoint = Camera.main.WorldToScreenPoint(this.gameObject.transform.position);
-
-        return screenPoint;
+        return Camera.main.WorldToScreenPoint(this.gameObject.transform.position);
     }
 
     /// <summary>
@@ -442,14 +439,14 @@ public class Player : BaseCharacter
         List<Enemy> charas = new List<Enemy>();
         foreach (var pos in range)
         {
-            MapChip GetMapChip = MapChipManager.Instance.GetMapChip(CurrentMapChip.Row + pos.x, CurrentMapChip.Column + pos.y);
-            if (GetMapChip != null)
+            MapChip mapChip = MapChipManager.Instance.GetMapChip(CurrentMapChip.Row + pos.x, CurrentMapChip.Column + pos.y);
+            if (mapChip != null)
             {
-                if (GetMapChip.OnCharacter != null)
+                if (mapChip.OnCharacter != null)
                 {
-                    if (GetMapChip.OnCharacter.GetComponent<Enemy>())
+                    if (mapChip.OnCharacter.GetComponent<Enemy>())
                     {
-                        charas.Add(GetMapChip.OnCharacter.GetComponent<Enemy>());
+                        charas.Add(mapChip.OnCharacter.GetComponent<Enemy>());
                     }
                 }
             }

@@ -75,7 +75,6 @@ public class Enemy : BaseCharacter
 	{
 		base.Awake();
 		_money = _characterData.AmountMoney;
-		var calc = GameObject.Find("Calc");
 		thisEnemy = GetComponent<Enemy>();
 
 		_moveCountMax = _characterData.ActionOfNum;
@@ -127,7 +126,7 @@ public class Enemy : BaseCharacter
 		HP = HP - damage < 0 ? 0 : HP - damage;
 		var damagePoint = new GameObject("damageEffectPoint");
 		damagePoint.transform.position = _fukidashi.transform.position;
-		var aaas = damagePoint.AddComponent<EffectDamageTextMove>();
+		damagePoint.AddComponent<EffectDamageTextMove>();
 		var instDamageObject = (GameObject)Instantiate(Resources.Load("Effect/DamageText"), transform.position, Quaternion.identity);
 		instDamageObject.transform.parent = transform;
 		instDamageObject.transform.localPosition = Vector3.up * 13;
@@ -296,15 +295,13 @@ public class Enemy : BaseCharacter
 		}
 		if (target != null)
 		{
-			var targetMapChip = target.GetComponent<MapChip>();
-			
-			if (targetMapChip.Path && !targetMapChip.ItemAcquisition)
+			if (target.Path && !target.ItemAcquisition)
 			{
 				aroundPath = true;
 			}
-			if (targetMapChip.OnCharacter != null)
+			if (target.OnCharacter != null)
 			{
-				if (targetMapChip.OnCharacter.GetComponent<Player>())
+				if (target.OnCharacter.GetComponent<Player>())
 				{
 					aroundPath = true;
 				}
@@ -329,8 +326,8 @@ public class Enemy : BaseCharacter
 		int manhattan = MapChipManager.Instance.GetManhattanDistance(CurrentMapChip, Player.Instance.CurrentMapChip);
 		if (manhattan == 1)
 		{
-			Vector3 enemyPosition = Quaternion.LookRotation(Player.Instance.transform.position - transform.position).eulerAngles;
-			if (transform.eulerAngles == enemyPosition)
+			Vector3 toPlayerAngles = Quaternion.LookRotation(Player.Instance.transform.position - transform.position).eulerAngles;
+			if (transform.eulerAngles == toPlayerAngles)
 			{
 				direction = GetPlayerDirection();
 			}
@@ -353,12 +350,12 @@ public class Enemy : BaseCharacter
 		int targetColumn = Player.Instance.CurrentMapChip.Column;
 
 		//敵キャラの位置
-		int rowdist = CurrentMapChip.Row;
-		int columndist = CurrentMapChip.Column;
+		int currentRow = CurrentMapChip.Row;
+		int currentColumn = CurrentMapChip.Column;
 
 		//右
-        int disRow = rowdist - targetRow;
-        int disColumn = columndist - targetColumn;
+        int disRow = currentRow - targetRow;
+        int disColumn = currentColumn - targetColumn;
         if (disRow == 1)
         {
         	direction = InputDirection.RIGHT;
@@ -413,8 +410,8 @@ public class Enemy : BaseCharacter
 		InputDirection direction = InputDirection.CENTER;
 		int targetRow = Player.Instance.CurrentMapChip.Row;
 		int targetColumn = Player.Instance.CurrentMapChip.Column;
-		int rowdist = CurrentMapChip.Row;
-		int columndist = CurrentMapChip.Column;
+		int currentRow = CurrentMapChip.Row;
+		int currentColumn = CurrentMapChip.Column;
 
 		var upPath    = IsTargetPath(InputDirection.UP);
 		var downPath  = IsTargetPath(InputDirection.DOWN); 
@@ -424,37 +421,37 @@ public class Enemy : BaseCharacter
 		switch (Random.Range(0, 2))
 		{
 			case 0:
-				if (targetRow > rowdist && leftPath == true)
+				if (targetRow > currentRow && leftPath == true)
 				{
 					direction = InputDirection.LEFT;
 				}
-				else if (targetRow < rowdist && rightPath == true)
+				else if (targetRow < currentRow && rightPath == true)
 				{
 					direction = InputDirection.RIGHT;
 				}
-				else if (targetColumn > columndist && downPath == true)
+				else if (targetColumn > currentColumn && downPath == true)
 				{
 					direction = InputDirection.DOWN;
 				}
-				else if (targetColumn < columndist && upPath == true)
+				else if (targetColumn < currentColumn && upPath == true)
 				{
 					direction = InputDirection.UP;
 				}
 				break;
 			case 1:
-				if (targetColumn > columndist && downPath == true)
+				if (targetColumn > currentColumn && downPath == true)
 				{
 					direction = InputDirection.DOWN;
 				}
-				else if (targetColumn < columndist && upPath == true)
+				else if (targetColumn < currentColumn && upPath == true)
 				{
 					direction = InputDirection.UP;
 				}
-				else if (targetRow > rowdist && leftPath == true)
+				else if (targetRow > currentRow && leftPath == true)
 				{
 					direction = InputDirection.LEFT;
 				}
-				else if (targetRow < rowdist && rightPath == true)
+				else if (targetRow < currentRow && rightPath == true)
 				{
 					direction = InputDirection.RIGHT;
 				}
