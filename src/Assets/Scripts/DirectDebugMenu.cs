@@ -219,11 +219,11 @@ public class DirectDebugMenu : SingletonMonoBehaviour<DirectDebugMenu> {
 			while (cnt <= SingletonMonoBehaviour<DungeonManager>.Instance.BossSoulMax) {
 				TreasureBox.GetEquipment();
 
-				int RND = Random.Range(0, 100) >= 90 ? TDDefine.ADD_NUMBER : 0;
+				int woodboxCount = Random.Range(0, 100) >= 90 ? TDDefine.ADD_NUMBER : 0;
 
-				RND += TDDefine.MAX_ITEM;
+				woodboxCount += TDDefine.MAX_ITEM;
 
-				for (int n = 0; n < RND; n++) {
+				for (int n = 0; n < woodboxCount; n++) {
 					TreasureBox.OpenWoodboxSimulation();
 				}
 
@@ -235,7 +235,7 @@ public class DirectDebugMenu : SingletonMonoBehaviour<DirectDebugMenu> {
 			GameData.Save();
 			//step数増やす
 			GameData._RoomData.CurrentMapStep++;
-			SingletonMonoBehaviour<DungeonManager>.Instance.BossSoulMax = 3;
+			SingletonMonoBehaviour<DungeonManager>.Instance.BossSoulMax = TDDefine.MAX_BOSS_SOUL;
 		}
 
 		Debug.Log("-----Change Dungeon Process------");
@@ -269,9 +269,7 @@ public class DirectDebugMenu : SingletonMonoBehaviour<DirectDebugMenu> {
 	/// <param name="num">背景ナンバー</param>
 	/// <returns>マテリアル</returns>
 	Material GetBackgrounds(int num) {
-		Material ReturnMat = null;
-		ReturnMat = Resources.Load("Material/BG_" + num, typeof(Material)) as Material;
-		return ReturnMat;
+		return Resources.Load("Material/BG_" + num, typeof(Material)) as Material;
 	}
 
 	/// <summary>
@@ -320,18 +318,14 @@ public class DirectDebugMenu : SingletonMonoBehaviour<DirectDebugMenu> {
 		GameObject inputSeed = SeedTexts.transform.FindChild("InputSeed").gameObject;
 		inputSeed = inputSeed.transform.FindChild("Text").gameObject;
 		Text text = inputSeed.GetComponent<Text>();
-		bool isNumber = false;
 		int seed = 0;
 		if (int.TryParse(text.text, out seed)) {
-			isNumber = true;
-		}
-		if (isNumber) {
 			SingletonMonoBehaviour<DungeonManager>.Instance.DestroyPlayer();
 			SingletonMonoBehaviour<DungeonManager>.Instance.CurrentFloor = 0;
 			SingletonMonoBehaviour<DungeonManager>.Instance.RoomLoad(seed);
 
-			Text text2 = SeedTexts.transform.FindChild("CurrentSeedText").GetComponent<Text>();
-			text2.text = seed + "";
+			Text currentSeedText = SeedTexts.transform.FindChild("CurrentSeedText").GetComponent<Text>();
+			currentSeedText.text = seed + "";
 		}
 	}
 
@@ -349,9 +343,9 @@ public class DirectDebugMenu : SingletonMonoBehaviour<DirectDebugMenu> {
 	/// 現在出現しているエネミーをすべて倒す
 	/// </summary>
 	public void KillAllEnemy() {
-		foreach (BaseCharacter obj in SingletonMonoBehaviour<DungeonManager>.Instance.AllEnemies
+		foreach (BaseCharacter enemy in SingletonMonoBehaviour<DungeonManager>.Instance.AllEnemies
 			) { 
-				obj.ReceiveDamage(9999, DamageType.CRITICAL);
+				enemy.ReceiveDamage(9999, DamageType.CRITICAL);
 		}
 	}
 
@@ -423,8 +417,8 @@ public class DirectDebugMenu : SingletonMonoBehaviour<DirectDebugMenu> {
 	/// 強制的に鍵を手に入れる
 	/// </summary>
 	public void GetKey() {
-		Key getKey = SingletonMonoBehaviour<DungeonManager>.Instance.KeyObject.GetComponent<Key>();
-		getKey.GetMapObject(0.0f);
+		Key key = SingletonMonoBehaviour<DungeonManager>.Instance.KeyObject.GetComponent<Key>();
+		key.GetMapObject(0.0f);
 	}
 
 	/// <summary>
