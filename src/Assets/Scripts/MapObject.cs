@@ -138,14 +138,14 @@ public class MapObject : MonoBehaviour
 	/// <summary>
 	/// 指定時間後にInstantiate
 	/// </summary>
-	protected IEnumerator DelayInstantiate(GameObject obj, Vector3 vec, Quaternion qua, float t)
+	protected IEnumerator DelayInstantiate(GameObject prefab, Vector3 position, Quaternion rotation, float delay)
 	{
-		if (t != 0)
+		if (delay != 0)
 		{
-			yield return new WaitForSeconds(t);
+			yield return new WaitForSeconds(delay);
 		}
 
-		Instantiate(obj, vec, qua);
+		Instantiate(prefab, position, rotation);
 	}
 	//敵モンスター召喚時にも移動するため敵召喚から綿には出来きない移動処理を別途用意
 	private IEnumerator Movement(GameObject enemy,GameObject spaceMapChip , Vector3 startPos,bool checkHole){

@@ -48,16 +48,13 @@ public class MapType : SingletonMonoBehaviour<MapType>
 	}
 
 	public GameObject Commonness(int i, int j, float posX, float posZ){
-		GameObject createChip = null;
-
 		Vector3 pos = new Vector3( posX * 10 , 0 , posZ * 10 );
 		List<GameObject> mapList = new List<GameObject> ();
 
 		mapList.Add( SingletonMonoBehaviour<DungeonManager>.Instance.DungeonData.mapData[ MapTypeNumber ].MapChips[ 0 ] );
 		mapList.Add( SingletonMonoBehaviour<DungeonManager>.Instance.DungeonData.mapData[ MapTypeNumber ].MapChips[ 1 ] );
 		int rand = Random.Range( 0 , mapList.Count );
-		createChip = (GameObject)Instantiate( mapList[ rand ] , pos , Quaternion.identity );
-		return createChip;
+		return (GameObject)Instantiate( mapList[ rand ] , pos , Quaternion.identity );
 	}
 
 	public void RiverStart(){
@@ -139,10 +136,10 @@ public class MapType : SingletonMonoBehaviour<MapType>
 		objMapChip.GetComponent<MapChip>().Path = true;
 
 		//ルート楮設定
-		List<GameObject> gameObject = new List<GameObject>();
+		List<GameObject> routeChips = new List<GameObject>();
 		for (int i = 0; i < _mapChipManager.RoutePathCount; i++) {
 			objMapChip = _mapChipManager.GetMapChip( _mapChipManager.RoutePathX[ i ] , _mapChipManager.RoutePathY[ i ] ).gameObject;
-			gameObject.Add( objMapChip );
+			routeChips.Add( objMapChip );
 			objMapChip =  MapChipChange( objMapChip );
 			objMapChip.GetComponent<MapChip>().Path = false;
 		}
@@ -188,6 +185,6 @@ public class MapType : SingletonMonoBehaviour<MapType>
 	/// 上からtypeIDを参照して、マピングする
 	/// </summary>
 	void SetMapType( int floor ){
-		MapTypeNumber = (int)SingletonMonoBehaviour<DungeonManager>.Instance.DungeonData.mapData[ floor ].mapTypeID;
+		MapTypeNumber = SingletonMonoBehaviour<DungeonManager>.Instance.DungeonData.mapData[ floor ].mapTypeID;
 	}
 }

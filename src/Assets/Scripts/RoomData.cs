@@ -15,7 +15,7 @@ public class RoomData
 
 	private int _soulCount;
 
-	private int _currentMapType;
+	private int _currentMapStep;
 
 	public RoomData()
 	{
@@ -25,7 +25,7 @@ public class RoomData
         this._startPositionY = -1;
 		this._soulMax = 0;
 		this._soulCount = 0;
-		this._currentMapType = 0;
+		this._currentMapStep = 0;
 
 	}
 
@@ -105,11 +105,11 @@ public class RoomData
 	{
 		get
 		{
-			return _currentMapType;
+			return _currentMapStep;
 		}
 		set
 		{
-			this._currentMapType = value;
+			this._currentMapStep = value;
 		}
 	}
 }

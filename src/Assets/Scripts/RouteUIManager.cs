@@ -75,32 +75,32 @@ public class RouteUIManager : SingletonMonoBehaviour<RouteUIManager> {
 			float x = vec.x == 0 ? 0 : Mathf.Abs(vec.x) * (1/vec.x) * _triangleDis * (-1);
 			float y = _uiHeight;
 			float z = vec.z == 0 ? 0 : Mathf.Abs(vec.z) * (1/vec.z) * _triangleDis *(-1);
-			Vector3 v = new Vector3(x,y,z);
-			v += mapchip.transform.position;
+			Vector3 trianglePos = new Vector3(x,y,z);
+			trianglePos += mapchip.transform.position;
 			
 			//矢印を生成
-			GameObject g = Instantiate(_routeUItriangle,v,Quaternion.identity) as GameObject;
-			g.transform.parent = _uiParent.transform;
+			GameObject triangle = Instantiate(_routeUItriangle,trianglePos,Quaternion.identity) as GameObject;
+			triangle.transform.parent = _uiParent.transform;
 			//向きを変える
-			Vector3 vec2 = mapchip.transform.position;
-			vec2.y += _uiHeight;
-			g.transform.LookAt(vec2);
+			Vector3 lookTarget = mapchip.transform.position;
+			lookTarget.y += _uiHeight;
+			triangle.transform.LookAt(lookTarget);
 			//リストに格納
-			_allRouteUI.Add(g);
+			_allRouteUI.Add(triangle);
 		}
 		_beforeMapchip = mapchip;
 		//第一マス目
-		Vector3 vec3 = mapchip.transform.position;
-		vec3.y += _uiHeight;
+		Vector3 circlePos = mapchip.transform.position;
+		circlePos.y += _uiHeight;
 		//丸を生成
-		GameObject g2 = Instantiate(_routeUIcircle,vec3,Quaternion.identity) as GameObject;
-		g2.transform.parent = _uiParent.transform;
+		GameObject circle = Instantiate(_routeUIcircle,circlePos,Quaternion.identity) as GameObject;
+		circle.transform.parent = _uiParent.transform;
 		//リストに格納
-		_allRouteUI.Add(g2);
+		_allRouteUI.Add(circle);
 		//三角生成
-		Vector3 vec4 = mapchip.transform.position;
-		vec4.y += _uiHeight;
-		_currentTriangle = Instantiate(_routeUItriangle,vec4,Quaternion.identity) as GameObject;
+		Vector3 currentTrianglePos = mapchip.transform.position;
+		currentTrianglePos.y += _uiHeight;
+		_currentTriangle = Instantiate(_routeUItriangle,currentTrianglePos,Quaternion.identity) as GameObject;
 		_currentTriangle.transform.parent = _uiParent.transform;
 		_allRouteUI.Add(_currentTriangle);
 
