@@ -24,12 +24,12 @@ public class EquipStatus : MonoBehaviour {
         Info.EquipObjPath = _name;
         Info.EquipName = name;
         Info.EquipType = _equipmentType;
-        int MinRandVal = 3;
+        int levelRange = 3;
         int bossSoulRate = 3;
         int bossSoulMax = SingletonMonoBehaviour<DungeonManager>.Instance.BossSoulMax;
         int currentFloor = SingletonMonoBehaviour<DungeonManager>.Instance.CurrentFloor;
-        int minRandNum = currentFloor + (bossSoulMax * bossSoulRate) - MinRandVal;
-        int maxRandNum = currentFloor + (bossSoulMax * bossSoulRate) + MinRandVal;
+        int minRandNum = currentFloor + (bossSoulMax * bossSoulRate) - levelRange;
+        int maxRandNum = currentFloor + (bossSoulMax * bossSoulRate) + levelRange;
         Info.EquipLv = UnityEngine.Random.Range(minRandNum, maxRandNum + 1);
         if (_equipmentType == EquipmentType.Weapon)
         {

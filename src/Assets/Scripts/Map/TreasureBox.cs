@@ -74,7 +74,7 @@ public class TreasureBox : MapObject
 		}
 		else
 		{
-            int maxNum = (int)(TDDefine.WEAPON_RATE + TDDefine.SHIELD_RATE + TDDefine.COSTUME_RATE);
+            int maxNum = TDDefine.WEAPON_RATE + TDDefine.SHIELD_RATE + TDDefine.COSTUME_RATE;
             int random = Random.Range(0, maxNum);
             StartCoroutine(EquipmentChangeProcess(random));
         }
@@ -130,12 +130,12 @@ public class TreasureBox : MapObject
         if (random < TDDefine.WEAPON_RATE)
         {
             int randomRange = Random.Range(map.weakWeaponNum, map.strongWeaponNum);
-            EquipInfo info = SingletonMonoBehaviour<EquipmentChange>.Instance.SetEquipment(equipList.weaponList[randomRange].GenerateInfo());
+            SingletonMonoBehaviour<EquipmentChange>.Instance.SetEquipment(equipList.weaponList[randomRange].GenerateInfo());
         }
         else if (random < TDDefine.WEAPON_RATE + TDDefine.SHIELD_RATE)
         {
             int randomRange = Random.Range(map.weakShieldNum, map.strongShieldNum);
-            EquipInfo info = SingletonMonoBehaviour<EquipmentChange>.Instance.SetEquipment(equipList.shieldList[randomRange].GenerateInfo());
+            SingletonMonoBehaviour<EquipmentChange>.Instance.SetEquipment(equipList.shieldList[randomRange].GenerateInfo());
         }
         else if (random < TDDefine.WEAPON_RATE + TDDefine.SHIELD_RATE + TDDefine.COSTUME_RATE)
         {
@@ -146,7 +146,7 @@ public class TreasureBox : MapObject
 
     public IEnumerator EquipmentChangeDebug()
     {
-        int randNum = Random.Range(0, (int)(TDDefine.WEAPON_RATE + TDDefine.SHIELD_RATE + TDDefine.COSTUME_RATE));
+        int randNum = Random.Range(0, TDDefine.WEAPON_RATE + TDDefine.SHIELD_RATE + TDDefine.COSTUME_RATE);
         SingletonMonoBehaviour<DungeonEventManager>.Instance.tBoxCurrentOpen = true;
         yield return EquipmentChangeProcess(randNum);
     }
@@ -154,7 +154,6 @@ public class TreasureBox : MapObject
     IEnumerator EquipmentChangeProcess(int randNum)
 	{
 		yield return new WaitForSeconds(0.6f); //ここの数字を変えると次の装備へ切り替わるタイミングも変わる
-        string equipmentName = string.Empty;
 		EquipInfo info = null;
         EquipData data = null;
 
@@ -169,7 +168,6 @@ public class TreasureBox : MapObject
 			SingletonMonoBehaviour<EquipmentChange>.Instance.BeforeInfo = GameData._PlayerStatus.WeaponInfo;
 			SingletonMonoBehaviour<EquipmentChange>.Instance.BeforeEquipData = SingletonMonoBehaviour<EquipmentChange>.Instance.AfterEquipData;
 			data = _equipmentList.weaponList[randNum];
-            equipmentName = data.name;
 			info = data.GenerateInfo();
 			SingletonMonoBehaviour<EquipmentChange>.Instance.AfterEquipData = data;
 			SingletonMonoBehaviour<EquipmentChange>.Instance.CurrentEquipmentType = EquipmentType.Weapon;
@@ -182,7 +180,6 @@ public class TreasureBox : MapObject
             randNum = Random.Range(dungeonData.weakShieldNum, dungeonData.strongShieldNum);
 			SingletonMonoBehaviour<EquipmentChange>.Instance.BeforeInfo = GameData._PlayerStatus.ShieldInfo;
 			data = _equipmentList.shieldList[randNum];
-            equipmentName = data.name;
 			info = data.GenerateInfo();
             SingletonMonoBehaviour<EquipmentChange>.Instance.AfterEquipData = data;
 			SingletonMonoBehaviour<EquipmentChange>.Instance.CurrentEquipmentType = EquipmentType.Shield;
@@ -224,8 +221,8 @@ public class TreasureBox : MapObject
 			yield break;
 		}
 
-		lt = Instantiate(Resources.Load("Effect/LuckyBom_01"), this.transform.position, Quaternion.identity) as GameObject;
-		lt.transform.localPosition = new Vector3(lt.transform.position.x, lt.transform.position.y + 10f, lt.transform.position.z);
+		_luckyBombEffect = Instantiate(Resources.Load("Effect/LuckyBom_01"), this.transform.position, Quaternion.identity) as GameObject;
+		_luckyBombEffect.transform.localPosition = new Vector3(_luckyBombEffect.transform.position.x, _luckyBombEffect.transform.position.y + 10f, _luckyBombEffect.transform.position.z);
 		yield return new WaitForSeconds(1.0f);
 
 		foreach (Enemy e in SingletonMonoBehaviour<DungeonManager>.Instance.AllEnemies)
@@ -237,12 +234,12 @@ public class TreasureBox : MapObject
 		SingletonMonoBehaviour<DungeonEventManager>.Instance.EventFinished = true;
 	}
 
-    GameObject lt;
+    GameObject _luckyBombEffect;
 	void OnDestroy()
 	{
-		if (lt != null)
+		if (_luckyBombEffect != null)
 		{
-			Destroy(lt.gameObject);
+			Destroy(_luckyBombEffect.gameObject);
 		}
 	}
 }
