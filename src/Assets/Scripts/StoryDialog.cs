@@ -18,7 +18,7 @@ public class StoryDialog : MonoBehaviour {
 	void Start(){
 		_endOfFade = false;
 
-		int count = DungeonManager.Instance.DungeonData.mapData.Length *3 - (GameData._RoomData.CurrentMapStep * 3);
+		int count = DungeonManager.Instance.DungeonData.mapData.Length *TDDefine.MAX_BOSS_SOUL - (GameData._RoomData.CurrentMapStep * TDDefine.MAX_BOSS_SOUL);
 
 		_bossSoulCountText.text = "x" + count + " left";
 		_texts = CacheComponent<UGUIController>.FindAllInChildren("StoryDialogCanvas/Panel");

@@ -75,8 +75,8 @@ public class EndingDebug : MonoBehaviour
 		yield return new WaitForSeconds(3.5f);
 
 		hash = new Hashtable();
-		hash.Add("from", (int)0);
-		hash.Add("to", (int)1);
+		hash.Add("from", 0);
+		hash.Add("to", 1);
 		hash.Add("time", 2f);
 		hash.Add("easetype", iTween.EaseType.linear);
 		hash.Add("onupdate", "TextColorUpdate");
