@@ -169,7 +169,7 @@ public class SceneEnding : Tez.StateBehaviour {
             {"easetype", iTween.EaseType.linear}
         };
 
-        iTween.MoveTo(_playerAnim.cache.transform.gameObject, hash);
+        iTween.MoveTo(_playerAnim.cache.gameObject, hash);
 
         yield return new WaitForSeconds(1.0f);
 

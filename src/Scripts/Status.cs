@@ -63,7 +63,7 @@ public class Status : SingletonMonoBehaviour<Status>
 	void Update() {
 		if (null == _statusUI && GameObject.FindWithTag("UIStatus")) {
         
-          	_statusUI = GameObject.FindWithTag("UIStatus").gameObject;
+          	_statusUI = GameObject.FindWithTag("UIStatus");
 
 			_gaugeAttack = new CacheComponent<UGuiGaugeController>(FindType.FindChild,
                 "Attack/Gauge", _statusUI.transform);
@@ -128,21 +128,21 @@ public class Status : SingletonMonoBehaviour<Status>
 		{
 		//Attack
 		case 0: 
-           var obj =(GameObject) Instantiate(Resources.Load("Effect/GetAttack_01"), effectPos, Quaternion.identity);
-            Text tobj = obj.transform.FindChild("Canvas").GetComponentInChildren<Text>();
-            tobj.text = "ATK +" + upStatus;
+           var effect =(GameObject) Instantiate(Resources.Load("Effect/GetAttack_01"), effectPos, Quaternion.identity);
+            Text effectText = effect.transform.FindChild("Canvas").GetComponentInChildren<Text>();
+            effectText.text = "ATK +" + upStatus;
             break;
 		//Defense
 		case 1: 
-			  obj =(GameObject) Instantiate(Resources.Load("Effect/GetDefense_01"), effectPos, Quaternion.identity);
-              tobj = obj.transform.FindChild("Canvas").GetComponentInChildren<Text>();
-              tobj.text = "DEF +" + upStatus;
+			  effect =(GameObject) Instantiate(Resources.Load("Effect/GetDefense_01"), effectPos, Quaternion.identity);
+              effectText = effect.transform.FindChild("Canvas").GetComponentInChildren<Text>();
+              effectText.text = "DEF +" + upStatus;
             break;
 		//Life
 		case 2: 
-			obj =(GameObject) Instantiate(Resources.Load("Effect/GetHeart_01"), effectPos, Quaternion.identity);
-            tobj = obj.transform.FindChild("Canvas").GetComponentInChildren<Text>();
-            tobj.text = "HP +" + upStatus;
+			effect =(GameObject) Instantiate(Resources.Load("Effect/GetHeart_01"), effectPos, Quaternion.identity);
+            effectText = effect.transform.FindChild("Canvas").GetComponentInChildren<Text>();
+            effectText.text = "HP +" + upStatus;
             break;
 
 

@@ -35,21 +35,21 @@ public class Cursor : MonoBehaviour
 
         if (_target != null)
         {
-            var pos = _target.transform.FindChild("CursorPosition").transform.position;
+            var pos = _target.transform.FindChild("CursorPosition").position;
             transform.position = pos;
 
-            foreach (MeshRenderer children in GetComponentsInChildren<MeshRenderer>())
+            foreach (MeshRenderer meshRenderer in GetComponentsInChildren<MeshRenderer>())
             {
-                children.GetComponent<Renderer>().enabled = true;
+                meshRenderer.enabled = true;
             }
 
 
         }
         else
         {
-            foreach (MeshRenderer children in GetComponentsInChildren<MeshRenderer>())
+            foreach (MeshRenderer meshRenderer in GetComponentsInChildren<MeshRenderer>())
             {
-                children.GetComponent<Renderer>().enabled = false;
+                meshRenderer.enabled = false;
             }
         }
             Vector3 pos2 = transform.position;

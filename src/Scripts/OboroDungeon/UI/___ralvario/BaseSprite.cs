@@ -104,7 +104,7 @@ public class BaseSprite : MonoBehaviour
         {
             Vector3 rightEnd = new Vector3(((digitLength - 1) * _space) * _scale, 0f, 0f);
 
-            Vector3 interval = Vector3.left * (float)i * _space * _scale * 2;
+            Vector3 interval = Vector3.left * i * _space * _scale * 2;
 
             _spriteRenderers[i].transform.localPosition = -(rightEnd) - interval;
 
