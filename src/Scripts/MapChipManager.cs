@@ -583,30 +583,30 @@ public class MapChipManager : MonoBehaviour
         float chipX = width * _mapChipSize + _mapChipSize * 0.5f;
         float chipZ = height * _mapChipSize + _mapChipSize * 0.5f;
 
-        Vector3 rotat = Vector3.zero;
+        Vector3 framePosition = Vector3.zero;
         Quaternion rot = Quaternion.identity;
         string doorLine = "0";
         _mapFrameObj = null;
         //下
         if (height == 0)
         {
-            rotat.x = chipX * 10.0f;
-            rotat.z = chipZ * 10.0f - _mapChipSize * 0.5f * 10.0f;
+            framePosition.x = chipX * 10.0f;
+            framePosition.z = chipZ * 10.0f - _mapChipSize * 0.5f * 10.0f;
 
             doorLine = "1";
             if (width == 0)
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameRight"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameRight"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("MapWallRight", _mapFrameObj.transform, width, height, doorLine);
             }
             else if (width == _mapChipWidth - 1)
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameLeft"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameLeft"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("MapWallLeft", _mapFrameObj.transform, width, height, doorLine);
             }
             else
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrame"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrame"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("MapWall", _mapFrameObj.transform, width, height, doorLine);
             }
 
@@ -616,25 +616,25 @@ public class MapChipManager : MonoBehaviour
         //上
         if (height == _mapChipHeight - 1)
         {
-            rotat.x = chipX * 10.0f;
-            rotat.z = chipZ * 10.0f + _mapChipSize * 0.5f * 10.0f;
+            framePosition.x = chipX * 10.0f;
+            framePosition.z = chipZ * 10.0f + _mapChipSize * 0.5f * 10.0f;
             rot = Quaternion.Euler(0, 180, 0);
 
 
             doorLine = "2";
             if (width == 0)
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameLeft"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameLeft"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("WallClear", _mapFrameObj.transform, width, height, doorLine);
             }
             else if (width == _mapChipWidth - 1)
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameRight"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameRight"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("WallClear", _mapFrameObj.transform, width, height, doorLine);
             }
             else
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrame"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrame"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("WallClear", _mapFrameObj.transform, width, height, doorLine);
             }
 
@@ -645,24 +645,24 @@ public class MapChipManager : MonoBehaviour
         //左
         if (width == 0)
         {
-            rotat.x = chipX * 10.0f - _mapChipSize * 0.5f * 10.0f;
-            rotat.z = chipZ * 10.0f;
+            framePosition.x = chipX * 10.0f - _mapChipSize * 0.5f * 10.0f;
+            framePosition.z = chipZ * 10.0f;
             rot = Quaternion.Euler(0, 90, 0);
 
             doorLine = "3";
             if (height == 0)
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameLeft"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameLeft"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("MapWallLeft", _mapFrameObj.transform, width, height, doorLine);
             }
             else if (height == _mapChipHeight - 1)
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameRight"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameRight"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("MapWallRight", _mapFrameObj.transform, width, height, doorLine);
             }
             else
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrame"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrame"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("MapWall", _mapFrameObj.transform, width, height, doorLine);
             }
 
@@ -672,24 +672,24 @@ public class MapChipManager : MonoBehaviour
         //右
         if (width == _mapChipWidth - 1)
         {
-            rotat.x = chipX * 10.0f + _mapChipSize * 0.5f * 10.0f;
-            rotat.z = chipZ * 10.0f;
+            framePosition.x = chipX * 10.0f + _mapChipSize * 0.5f * 10.0f;
+            framePosition.z = chipZ * 10.0f;
             rot = Quaternion.Euler(0, 270, 0);
 
             doorLine = "4";
             if (height == 0)
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameRight"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameRight"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("MapWallRight", _mapFrameObj.transform, width, height, doorLine);
             }
             else if (height == _mapChipHeight - 1)
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameLeft"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrameLeft"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("MapWallLeft", _mapFrameObj.transform, width, height, doorLine);
             }
             else
             {
-                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrame"), rotat, rot) as GameObject;
+                _mapFrameObj = Instantiate(GetMapTypePrefab("MapFrame"), framePosition, rot) as GameObject;
                 _mapWallObj = SetMapWall("MapWall", _mapFrameObj.transform, width, height, doorLine);
             }
 
@@ -732,14 +732,14 @@ public class MapChipManager : MonoBehaviour
             {
                 GameObject door = null;
                 string name = "MapWall (" + height + " , " + width + " , " + _doorLine + " )";
-                GameObject je = _mapWallObj;
-                door = Instantiate(GetMapTypePrefab("MapWallDoor"), je.transform.position, je.transform.rotation) as GameObject;
+                GameObject doorWall = _mapWallObj;
+                door = Instantiate(GetMapTypePrefab("MapWallDoor"), doorWall.transform.position, doorWall.transform.rotation) as GameObject;
                 door.name = name;
                 door.transform.parent = _parentWallObj.transform;
-                Destroy(je);
-                if (je != null)
+                Destroy(doorWall);
+                if (doorWall != null)
                 {
-                    Debug.Log("ドア用の壁：" + je.name);
+                    Debug.Log("ドア用の壁：" + doorWall.name);
                 }
             }
         }
@@ -911,11 +911,11 @@ public class MapChipManager : MonoBehaviour
         }
 
         //マップオブジェクトにキャラクターが乗っているのMapChipは、使用済みにする
-        foreach (var character in _allMapChips)
+        foreach (var mapChip in _allMapChips)
         {
-            if (character.OnCharacter != null)
+            if (mapChip.OnCharacter != null)
             {
-                character.Path = false;
+                mapChip.Path = false;
             }
         }
     }
@@ -1039,9 +1039,7 @@ public class MapChipManager : MonoBehaviour
     /// <returns></returns>
     public GameObject GetMapTypePrefab(string mapObj)
     {
-        GameObject obj = null;
-        obj = Resources.Load("Map/" + _mapTypeName + "/" + mapObj, typeof(GameObject)) as GameObject;
-        return obj;
+        return Resources.Load("Map/" + _mapTypeName + "/" + mapObj, typeof(GameObject)) as GameObject;
     }
 
     /// <summary>
@@ -1052,8 +1050,7 @@ public class MapChipManager : MonoBehaviour
     {
         int numX = Random.Range(0, _mapChipWidth);
         int numZ = Random.Range(0, _mapChipHeight);
-        GameObject obj = _allMapChips[numX, numZ].gameObject;
-        return obj;
+        return _allMapChips[numX, numZ].gameObject;
     }
 
     /// <summary>

@@ -431,8 +431,7 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
         //パーセント
         int[] ran = new int[4];
 
-        var ma = SingletonMonoBehaviour<MapType>.Instance.MapTypeNumber;
-        _currentType = ma;
+        _currentType = SingletonMonoBehaviour<MapType>.Instance.MapTypeNumber;
 		DungeonLightManager.Instance.SetDungeonLight (_currentType);
 		//ID設定
 		if(_currentType < 10){
@@ -632,7 +631,7 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
             if (randomMapChip == null)
             {
                 //生成位置取得に失敗してる場合、鍵がない状態は致命的なので再び追加
-                if (i == 0)
+                if (i == KEY_NUMBER)
                 {
 					i = -1;
                 }
@@ -988,9 +987,7 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
 	/// <returns>The map object prefab.</returns>
 	/// <param name="mapObjectName">Map object name.</param>
 	private GameObject GetMapObjectPrefab(string mapObjectName){
-		GameObject mapObjectPrefab;
-		mapObjectPrefab = Resources.Load ("MapObject/" + mapObjectName, typeof(GameObject)) as GameObject;
-		return mapObjectPrefab;
+		return Resources.Load ("MapObject/" + mapObjectName, typeof(GameObject)) as GameObject;
 	}
 
 	/// <summary>
@@ -999,9 +996,7 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
 	/// <returns>The map chara prefab.</returns>
 	/// <param name="mapCharaName">Map chara name.</param>
 	private GameObject GetMapCharaPrefab(string mapCharaName){
-		GameObject mapCharaPrefab;
-		mapCharaPrefab = Resources.Load ("Chara/" + mapCharaName, typeof(GameObject)) as GameObject;
-		return mapCharaPrefab;
+		return Resources.Load ("Chara/" + mapCharaName, typeof(GameObject)) as GameObject;
 	}
 
 	/// <summary>
@@ -1010,9 +1005,7 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
 	/// <returns>The map type.</returns>
 	/// <param name="typeNumber">Type number.</param>
 	public string GetMapTypeName (int typeNumber){
-		string mapName = string.Empty;
-		mapName = DungeonData.mapData [typeNumber].GetMapName();
-		return mapName;
+		return DungeonData.mapData [typeNumber].GetMapName();
 	}
 
 	/// <summary>
@@ -1137,17 +1130,16 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
     }
 
 	public CharacterData MonsterSelect(int id){
-		CharacterData enemyStatus = null;
 		//パーセント処理
 		percentNumbers = GetPercentData (id).Percent;
-		int ra = UnityEngine.Random.Range (0, 101);
+		int rand = UnityEngine.Random.Range (0, 101);
 
 		int startNum = 0;
 		int endNum = percentNumbers[0];
 
 		int i;
 		for (i = 0; i < percentNumbers.Length; i++) {
-			if (startNum < ra && ra <= endNum) {
+			if (startNum < rand && rand <= endNum) {
 				break;
 			} else if (i + 1 == percentNumbers.Length) {
 				break;
@@ -1156,8 +1148,7 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
 			endNum += percentNumbers [i + 1];
 		}
 
-		enemyStatus = DungeonData.mapData [id].EnemyDatas [i];
-		return enemyStatus;
+		return DungeonData.mapData [id].EnemyDatas [i];
 	} 
 
 	public EnemyPercent GetPercentData(int id){
@@ -1216,10 +1207,10 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
 	}
 
 	public void SetBackground(){
-		int num = 1;
-		int occultSpace = 4;
+		int firstBackground = 1;
+		int lastBackground = 4;
 
-		_backgroundPanel.cache.GetComponent<Renderer>().material = GetBackgrounds(UnityEngine.Random.Range(num, occultSpace + 1));
+		_backgroundPanel.cache.GetComponent<Renderer>().material = GetBackgrounds(UnityEngine.Random.Range(firstBackground, lastBackground + 1));
 	}
 
 	#endregion
@@ -1244,9 +1235,7 @@ public class DungeonManager : SingletonMonoBehaviour<DungeonManager> {
 	}
 
 	Material GetBackgrounds(int num){
-		Material instanceItem;
-		instanceItem = Resources.Load ("Material/BG_" + num, typeof(Material)) as Material;
-		return instanceItem;
+		return Resources.Load ("Material/BG_" + num, typeof(Material)) as Material;
 	}
 
 	#region モンスターハウス関連の処理
