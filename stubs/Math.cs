@@ -112,7 +112,7 @@ namespace UnityEngine
 
         public static Quaternion Euler(float x, float y, float z)
         {
-            return Axis(0, y) * Axis(1, x) * Axis(2, z);
+            return Axis(1, y) * Axis(0, x) * Axis(2, z);
         }
 
         public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
@@ -121,7 +121,7 @@ namespace UnityEngine
         {
             double half = degrees * Math.PI / 360.0;
             float s = (float)Math.Sin(half), c = (float)Math.Cos(half);
-            return axis == 0 ? new Quaternion(0f, s, 0f, c) : axis == 1 ? new Quaternion(s, 0f, 0f, c) : new Quaternion(0f, 0f, s, c);
+            return axis == 0 ? new Quaternion(s, 0f, 0f, c) : axis == 1 ? new Quaternion(0f, s, 0f, c) : new Quaternion(0f, 0f, s, c);
         }
 
         /// <summary>The rotation whose forward is <paramref name="forward"/> and whose up is as close as possible to up.</summary>
